@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One sprite symbol: a sprite, a square size and a rotation.
+/// </summary>
+public class Contrast4ItemEStar : MonoBehaviour
+{
+    public RectTransform itemRect;
+    public Image image;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    public void SetImage(Sprite sprite, float l, OrientationType orientationType)
+    {
+        SetImageSprite(sprite);
+        SetSize(l);
+        SetOrientation(orientationType);
+    }
+    public void SetSize(float l)
+    {
+        itemRect.sizeDelta = new Vector2(l, l);
+    }
+    public void SetImageSprite(Sprite sprite)
+    {
+        image.sprite = sprite;
+    }
+    /// <summary>
+    /// Angles count from Right at 0; for example, TopLeft is 135. The rotation is added to the
+    /// current one, not set.
+    /// </summary>
+    public void SetOrientation(OrientationType orientationType)
+    {
+        int eulerAngles = 0;
+
+
+
+        switch (orientationType)
+        {
+            case OrientationType.Top:
+                eulerAngles = 90;
+                break;
+            case OrientationType.Down:
+                eulerAngles = -90;
+                break;
+            case OrientationType.Left:
+                eulerAngles = 180;
+                break;
+            case OrientationType.Right:
+                eulerAngles = 0;
+                break;
+            case OrientationType.TopLeft:
+                eulerAngles = 135;
+                break;
+            case OrientationType.TopRight:
+                eulerAngles = 45;
+                break;
+            case OrientationType.DownLeft:
+                eulerAngles = -135;
+                break;
+            case OrientationType.DownRight:
+                eulerAngles = -45;
+                break;
+            default:
+                break;
+        }
+
+
+
+        transform.Rotate(new Vector3(0, 0, eulerAngles));
+    }
+
+}

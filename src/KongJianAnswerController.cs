@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class KongJianAnswerController : AnswerController
+{
+    protected override void DoCheckRight()
+    {
+        UnitySingleton<KongJianManager>.Instance.CheckRight(IsRight);
+    }
+}

@@ -1,0 +1,126 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Level run that ends on the first wrong answer or timeout and reports the count of correct
+/// levels.
+/// </summary>
+public class KongJianManager : UnitySingleton<KongJianManager>, IReportSaveData
+{
+    public GameState Controller;
+    public AudioClip RightClip;
+    public AudioClip ErrorClip;
+    public Text ScoreText;
+    public string filePath = "../Config/KongJian.txt";
+    int currentLevel;
+    int currentScore;
+    public int MaxLevel = 9;
+
+    System.Collections.Generic.List<TimerCountTime> countTimes = new System.Collections.Generic.List<TimerCountTime>();
+    public int CurrentScore 
+    {
+        get { return currentScore; }
+        private set 
+        { 
+            currentScore = value;
+            if (ScoreText != null)
+            {
+                ScoreText.text = currentScore.ToString();
+              
+            }
+        }
+    }
+
+	void Start ()
+    {
+        // Per-level time limits are read from the config file before the first level starts its
+        // timer.
+        TimerManager.ReadConfig(filePath, ref countTimes);
+        // The static callback is removed in OnDestroy so a destroyed manager is not called back.
+        TimerManager.OnTimeEndCallback += OnTimeEndCallback;
+
+        if (Controller == null)
+        {
+            Controller = GetComponent<GameState>();
+        }
+        NextLevel();
+    }
+
+    void OnDestroy()
+    {
+        TimerManager.OnTimeEndCallback -= OnTimeEndCallback;
+    }
+
+    public void NextLevel()
+    {
+        if(Controller == null)
+        {
+            return;
+        }
+
+        currentLevel++;
+        if(currentLevel > MaxLevel)
+        {
+            Debug.Log("KongJianManager NextLevel: Over.");
+            Controller.ChangeGameState("Guan/Over");
+            // The level timer is stopped only when all levels are cleared; on an error it is not
+            // stopped here.
+            TimerManager.CheckStop();
+        }
+        else
+        {
+            string stateName = string.Format("Guan/Guan{0:D2}", currentLevel);
+            Debug.Log(string.Format("KongJianManager NextLevel: {0}", stateName));
+            Controller.ChangeGameState(stateName);
+            TimerManager.CountTime(currentLevel, ref countTimes);
+        }
+    }
+
+    public void CheckRight(bool right)
+    {
+        Debug.Log("KongJianManager CheckRight:" + right);
+        if (right)
+        {
+            DoRight();
+        }
+        else
+        {
+            DoError();
+        }
+    }
+
+    public void DoRight()
+    {
+        if (RightClip != null && SoundManager.Instance != null)
+        {
+            SoundManager.Instance.Play(RightClip);
+        }
+
+        CurrentScore++;
+        // Only a right answer advances; a wrong one ends the run.
+        NextLevel();
+    }
+
+    public void DoError()
+    {
+        if (ErrorClip != null && SoundManager.Instance != null)
+        {
+            SoundManager.Instance.Play(ErrorClip);
+        }
+
+        Debug.Log("KongJianManager DoError Over.");
+        Controller.ChangeGameState("Guan/Over");
+    }
+
+    void OnTimeEndCallback()
+    {      
+        DoError();
+    }
+
+    public void SaveData()
+    {
+        Debug.Log("KongJianManager SaveData.");
+        //保存测试结果
+        ReportKongJianResult.Instance.SaveData(CurrentScore.ToString());
+    }
+}

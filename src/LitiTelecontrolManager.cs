@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Pvr_UnitySDKAPI;
+
+/// <summary>
+/// Casts a ray from this object toward the direction transform every frame and forwards a trigger
+/// press or left mouse click to whatever it hits.
+/// </summary>
+public class LitiTelecontrolManager : MonoBehaviour
+{
+    public Transform direction;
+    private Ray ray;
+
+    private bool noGOClick;
+    private bool noBTClick;
+
+    private void Start()
+    {
+        ray = new Ray();
+        // The origin is set once here and never updated, so the ray starts where this object was
+        // at Start even if it moves later.
+        ray.origin = transform.position;
+    }
+
+    private void Update()
+    {
+        ray.direction = direction.position - transform.position;
+        RayCastOfGameObject();
+    }
+
+    /// <summary>
+    /// 射线检测GameObject的使用
+    /// </summary>
+    private void RayCastOfGameObject()
+    {
+        RaycastHit hitInfo;
+
+        if (Physics.Raycast(ray, out hitInfo))
+        {
+            Debug.DrawLine(ray.origin, hitInfo.point);
+            GameObject gameObject1 = hitInfo.collider.gameObject;
+
+            Debug.Log(gameObject1.name);
+
+            // Both the VR controller trigger and the mouse button fire the same click, and a hit
+            // object with both components gets both handlers.
+            if (Controller.UPvr_GetKeyDown(0, Pvr_KeyCode.TRIGGER) || Input.GetMouseButtonDown(0))
+            {
+                if (gameObject1.GetComponent<LitiItemNew>() != null)
+                {
+                    gameObject1.GetComponent<LitiItemNew>().OnClick();
+                }
+
+                if (gameObject1.GetComponent<Button>() != null)
+                {
+                    gameObject1.GetComponent<Button>().onClick.Invoke();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public class TopUpSurplusPromptAction : GameStateAction
+{
+    protected override void OnEnter()
+    {
+        UnitySingleton<TopUpManager>.Instance.SurplusPrompt();
+    }
+}
