@@ -16,7 +16,7 @@ public class AccountManager : MonoBehaviour
 
     void Start () 
 	{
-
+        changePass.onClick.AddListener(GoChangePass);
 	}
 
     /// <summary>
@@ -27,9 +27,6 @@ public class AccountManager : MonoBehaviour
     {
         mainManager = manager.GetComponent<MainManager>();
         accountInfo = manager.GetComponent<AccountInfo>();
-        // Each Init call adds another listener, so a repeated Init opens the change-password panel
-        // more than once per click.
-        changePass.onClick.AddListener(GoChangePass);
 
         hospital_name.text = accountInfo.hospital_name;
         account.text = accountInfo.login_account;

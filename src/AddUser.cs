@@ -31,7 +31,8 @@ public class AddUser : MonoBehaviour
 
     void Start()
     {
-
+        save.onClick.AddListener(SaveUser);
+        birthdayBtn.onClick.AddListener(ShowData);
     }
     // Update is called once per frame
     void Update()
@@ -45,8 +46,6 @@ public class AddUser : MonoBehaviour
         accountInfo = manager.GetComponent<AccountInfo>();
         dialog = mainManager.dialog;
         dataManager = mainManager.dataManager;
-        save.onClick.AddListener(SaveUser);
-        birthdayBtn.onClick.AddListener(ShowData);
         return this;
     }
 

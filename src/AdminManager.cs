@@ -10,18 +10,17 @@ public class AdminManager : MonoBehaviour
 
     void Start()
     {
-
+        account.onClick.AddListener(GoAccount);
+        number.onClick.AddListener(GoNumber);
     }
 
     /// <summary>
-    /// Returns this so a call can be chained straight after construction; listeners pile up if Init
-    /// is called more than once.
+    /// Returns this so a call can be chained straight after construction; the buttons are wired
+    /// once, in Start.
     /// </summary>
     public AdminManager Init()
     {
         mainManager = manager.GetComponent<MainManager>();
-        account.onClick.AddListener(GoAccount);
-        number.onClick.AddListener(GoNumber);
         return this;
     }
 

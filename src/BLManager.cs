@@ -269,6 +269,7 @@ public class BLManager : MonoBehaviour
             }
             catch (Exception e)
             {
+                if (!deviceStart) break;
                 Console.WriteLine(e.Message);
             }
         }
@@ -290,7 +291,7 @@ public class BLManager : MonoBehaviour
 				int len = clientSocket.Receive(bytes);
 				if (len > 0)
                 {
-                    ParseCommand(bytes);
+                    ParseCommand(new ArraySegment<byte>(bytes, 0, len).ToArray());
                 }
                 else
                 {
@@ -341,11 +342,11 @@ public class BLManager : MonoBehaviour
             }
         }
         _clientList.Clear();
+        deviceStart = false;
         _server.Close();
-        _acceptClientConnectThread.Abort();
+        _acceptClientConnectThread.Join();
         MessageHandler.Instance.OnMsg -= BLManagerActive;
         deviceConnected = false;
-        deviceStart = false;
         Debug.Log("已关闭：Server");
     }
     private void OnDestroy()

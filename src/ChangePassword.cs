@@ -17,12 +17,16 @@ public class ChangePassword : MonoBehaviour
     private AccountInfo accountInfo;
     private Dialog dialog;
 
+    void Start()
+    {
+        change.onClick.AddListener(Change);
+    }
+
     public void Init()
     {
         mainManager = manager.GetComponent<MainManager>();
         accountInfo = manager.GetComponent<AccountInfo>();
         dialog = mainManager.dialog;
-        change.onClick.AddListener(Change);
         oldPass.text = string.Empty;
         refPass.text = string.Empty;
         newPass.text = string.Empty;
@@ -35,6 +39,7 @@ public class ChangePassword : MonoBehaviour
 
     public void ChangePass(bool yes)
     {
+        if (!yes) dialog.CloseOrOpen(false);
         if (yes)
         {
             if (oldPass.text.ToString().Equals(accountInfo.password))

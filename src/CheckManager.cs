@@ -20,13 +20,19 @@ public class CheckManager : MonoBehaviour
 
     private void Start()
     {
-        
+        sameBtn.onClick.AddListener(() => SceneManager.LoadScene("Same"));
+        hessBtn.onClick.AddListener(HessBtn);
+        blendBtn.onClick.AddListener(() => SceneManager.LoadScene("Blend"));
+        stereoBtn.onClick.AddListener(() => SceneManager.LoadScene("litishi"));
+        contrastBtn.onClick.AddListener(() => SceneManager.LoadScene("Contrast"));
+        outlineBtn.onClick.AddListener(() => SceneManager.LoadScene("Outline"));
+        directionBtn.onClick.AddListener(() => SceneManager.LoadScene("KongJian"));
+        exquisiteBtn.onClick.AddListener(() => SceneManager.LoadScene("JingXi"));
+        colourBtn.onClick.AddListener(ColourBtn);
     }
 
     public CheckManager Init()
     {
-        colourBtn.onClick.AddListener(ColourBtn);
-        hessBtn.onClick.AddListener(HessBtn);
         return this;
     }
 

@@ -29,12 +29,15 @@ public class CheckNumber : MonoBehaviour
 
     void Start()
     {
-
+        this.startBtn.onClick.AddListener(StartBtn);
+        this.endBtn.onClick.AddListener(EndBtn);
+        this.search.onClick.AddListener(Search);
+        this.leftBtn.onClick.AddListener(PageLeft);
+        this.rightBtn.onClick.AddListener(PageRight);
     }
 
     /// <summary>
-    /// Caches the managers and wires the buttons. Each call adds the listeners again, so calling it
-    /// twice makes every click fire twice.
+    /// Caches the managers; the buttons are wired once, in Start.
     /// </summary>
     public CheckNumber Init()
     {
@@ -42,11 +45,6 @@ public class CheckNumber : MonoBehaviour
         accountInfo = manager.GetComponent<AccountInfo>();
         dialog = mainManager.dialog;
         dataManager = mainManager.dataManager;
-        this.startBtn.onClick.AddListener(StartBtn);
-        this.endBtn.onClick.AddListener(EndBtn);
-        this.search.onClick.AddListener(Search);
-        this.leftBtn.onClick.AddListener(PageLeft);
-        this.rightBtn.onClick.AddListener(PageRight);
         return this;
     }
     public void Show()

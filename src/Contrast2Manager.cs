@@ -1,4 +1,3 @@
-using Beldavex;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -37,7 +37,7 @@ public class DataManager : MonoBehaviour
     /// <summary>
     /// Ignores data. Its (bool, string) shape lets it serve as the btnAction callback.
     /// </summary>
-    public void CloseOrOpen(bool b, string data)
+    public void CloseOrOpen(bool b, string data = null)
     {
         dataChoose.SetActive(b);
     }

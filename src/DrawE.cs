@@ -109,9 +109,9 @@ public class DrawE : MonoBehaviour
                             break;
                         case 2:
                         case 4:
-                            // The gap bands keep only the count+1 left columns black. With
-                            // count=10 that is x 960-970.
-                            if (x <= center.x + count)
+                            // The gap bands keep only the count left columns black. With
+                            // count=10 that is x 960-969.
+                            if (x < center.x + count)
                             {
                                 data.Add(new Vector4(0, 0, 0, 1));
                             }

@@ -63,8 +63,7 @@ public class JingXiManager : UnitySingleton<JingXiManager>, IReportSaveData
         {
             Debug.Log("JingXiManager NextLevel: Over.");
             Controller.ChangeGameState("Guan/Over");
-            // The level timer is stopped only when all levels are cleared; on an error it is not
-            // stopped here.
+            // The level timer is stopped here when all levels are cleared, and in DoError otherwise.
             TimerManager.CheckStop();
         }
         else
@@ -108,6 +107,7 @@ public class JingXiManager : UnitySingleton<JingXiManager>, IReportSaveData
             SoundManager.Instance.Play(ErrorClip);
         }
 
+        TimerManager.CheckStop();
         Debug.Log("JianXiManager DoError Over.");
         Controller.ChangeGameState("Guan/Over");
     }

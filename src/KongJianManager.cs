@@ -63,8 +63,7 @@ public class KongJianManager : UnitySingleton<KongJianManager>, IReportSaveData
         {
             Debug.Log("KongJianManager NextLevel: Over.");
             Controller.ChangeGameState("Guan/Over");
-            // The level timer is stopped only when all levels are cleared; on an error it is not
-            // stopped here.
+            // The level timer is stopped here when all levels are cleared, and in DoError otherwise.
             TimerManager.CheckStop();
         }
         else
@@ -108,6 +107,7 @@ public class KongJianManager : UnitySingleton<KongJianManager>, IReportSaveData
             SoundManager.Instance.Play(ErrorClip);
         }
 
+        TimerManager.CheckStop();
         Debug.Log("KongJianManager DoError Over.");
         Controller.ChangeGameState("Guan/Over");
     }

@@ -1,7 +1,7 @@
 using PathologicalGames;
 using System.Collections;
 using System.Collections.Generic;
-using Tools;
+using static Tools;
 using UnityEngine;
 
 /// <summary>

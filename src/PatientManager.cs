@@ -91,14 +91,16 @@ public class PatientManager : UnitySingleton<PatientManager>
     }
 
     /// <summary>
-    /// The save-success state is entered even when AddPatient returned early for no login or a
-    /// duplicate name.
+    /// The save-success state is entered only when a patient was stored: AddPatient stores nothing
+    /// with no login or a duplicate name.
     /// </summary>
     public void SavePatient()
     {
         if (ModifyPatient == null)
         {
+            int countBefore = TotalPatient();
             AddPatient();
+            if (TotalPatient() == countBefore) return;
         }
         else
         {

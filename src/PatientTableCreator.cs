@@ -55,7 +55,7 @@ public class PatientTableCreator : MonoBehaviour
     /// </summary>
     public void CreateTable()
     {
-        // With no logged-in doctor or no patients the table keeps whatever it showed before.
+        // With no logged-in doctor the table keeps whatever it showed before; with no patients it is emptied.
         if (UnitySingleton<DoctorManager>.Instance.CurrentLoginDoctor == null)
         {
             return;
@@ -63,6 +63,7 @@ public class PatientTableCreator : MonoBehaviour
         var patientCount = PatientManager.TotalPatient(UnitySingleton<DoctorManager>.Instance.CurrentLoginDoctor);
         if (patientCount <= 0)
         {
+            CleanTable();
             return;
         }
         currentPage = 0;

@@ -81,10 +81,10 @@ public class PatientTongJiQuery:MonoBehaviour
         countXunLian = 0;
         countJianCha = 0;
         var db = DatabaseFactory.GetDB();
-        // Both bounds are inclusive and compare full timestamps, so records later on the end day
-        // than the picker's time are left out.
+        // The range covers whole days: from the start day's midnight up to the midnight after the
+        // end day.
         var opers = from oper in db.Cast<PatientOperationDetails>()
-                    where DateTime.Compare(oper.LastUpdate, StartDay.DateTime) >= 0 && DateTime.Compare(oper.LastUpdate, EndDay.DateTime) <= 0
+                    where DateTime.Compare(oper.LastUpdate, StartDay.DateTime.Date) >= 0 && DateTime.Compare(oper.LastUpdate, EndDay.DateTime.Date.AddDays(1)) < 0
                     select oper;
         foreach (var oper in opers)
         {
@@ -111,7 +111,7 @@ public class PatientTongJiQuery:MonoBehaviour
         countAddXunLian = 0;
         var db = DatabaseFactory.GetDB();
         var xunlians = from oper in db.Cast<PatientXunLianDetails>()
-                    where DateTime.Compare(oper.LastUpdate, StartDay.DateTime) >= 0 && DateTime.Compare(oper.LastUpdate, EndDay.DateTime) <= 0
+                    where DateTime.Compare(oper.LastUpdate, StartDay.DateTime.Date) >= 0 && DateTime.Compare(oper.LastUpdate, EndDay.DateTime.Date.AddDays(1)) < 0
                     select oper;
         foreach (var oper in xunlians)
         {

@@ -71,9 +71,10 @@ public class PatientXunLianManager : UnitySingleton<PatientXunLianManager>
             return;
         }
 
+        int countBefore = XunLianCount(CurrentPatient);
         AddXunLianCount(CurrentPatient, count);
-        // The detail row is written even when the balance check in the previous call failed.
-        AddXunLianDetails(count);
+        // The detail row is written only when the count went up (the balance check passed).
+        if (XunLianCount(CurrentPatient) > countBefore) AddXunLianDetails(count);
     }
 
     /// <summary>

@@ -9,6 +9,6 @@ public class PoolCreateItemOnEnable : MonoBehaviour {
 
     void OnEnable()
     {
-        PoolManagerHelper.Instance.SpawnAndCacheInstane(this.ItemPrefab, this.transform);
+        PoolManagerHelper.Instance.SpawnAndCacheInstane(this.ItemPrefab, this.transform, null);
     }
 }

@@ -1,6 +1,5 @@
 using HealthEntities;
 using Sqo;
-using SmartLocalization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,6 +94,9 @@ public class ReportDuiBiResult : UnitySingleton<ReportDuiBiResult>, ReportGameRe
         {
             return;
         }
+        // An eye not tested in this run (a null list) keeps what is stored for this date.
+        rightEyeCSValues = rightEyeCSValues ?? new List<string>(result.RightEyeCSValues ?? new List<string>());
+        leftEyeCSValues = leftEyeCSValues ?? new List<string>(result.LeftEyeCSValues ?? new List<string>());
         // The lists are copied in, so later changes to the caller's lists do not reach the stored
         // result.
         if (result.RightEyeCSValues == null)

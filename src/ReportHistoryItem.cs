@@ -1,5 +1,4 @@
 using HealthEntities;
-using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using pp_PoolManager;
 using Sqo;
 using HealthEntities;
 using UnityEngine.UI;
@@ -45,17 +44,16 @@ public class ReportHistoryQuery : MonoBehaviour
     {
         int count = UnitySingleton<ReportManager>.Instance.CurrentPatientReportHistoryCount();
         int skip = currentPage * PrePageCount;
-	// Past the end, nothing is cleared and the old rows stay. With no history at all, skip 0 >=
-	// count 0, so the table is left as it was.
+        // Rounds up, so 23 records at 10 per page gives 3 pages.
+        maxPageCount = (int)Mathf.Ceil((float)count / PrePageCount);
+        CleanTable();
+        SetPagePromptText();
+	// Past the end, or with no history at all (skip 0 >= count 0), the table is left empty.
 	if(skip >= count)
 	{
             Debug.Log("ReportHistoryQuery CreateTable Failed: skip count greater total.");
             return;
 	}
-        // Rounds up, so 23 records at 10 per page gives 3 pages.
-        maxPageCount = (int)Mathf.Ceil((float)count / PrePageCount);
-        CleanTable();
-        SetPagePromptText();
         Siaqodb db = DatabaseFactory.GetDB();
         var es = UnitySingleton<ReportManager>.Instance.GetCurrentPatientReportHistory(skip, PrePageCount);
 	if(es == null)

@@ -79,7 +79,7 @@ public class ReportManager : UnitySingleton<ReportManager> {
             else
                 item.Print(patient);
         }
-        ReportPrintManager.Instance.ScreenshotPreview();
+        ReportPrintManager.Instance.ScreenshotPreview(lastShortDate);
     }
     void SetPatientBaseInfo(Patient patient)
     {

@@ -215,7 +215,7 @@ public class TopUpManager : UnitySingleton<TopUpManager>
             {
                 var promptTxt = string.Format("{0}盘中含有{1}次，是否充值？", driveName, surplus);
                 Debug.Log(promptTxt);
-                UnitySingleton<ConfirmDlgManager>.Instance.Confirm(promptTxt, ConfirmTopUp);
+                UnitySingleton<ConfirmDlgManager>.Instance.Confirm(promptTxt, ConfirmTopUp, null);
                 return;
             }
         }

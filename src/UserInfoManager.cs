@@ -2,8 +2,7 @@ using LitJson;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Tools;
-using UI.Dialog;
+using static Tools;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -33,12 +32,15 @@ public class UserInfoManager : MonoBehaviour {
     private int pageCur;
 
     void Start() {
-
+        searchBtn.onClick.AddListener(SearchUser);
+        pageLeftBtn.onClick.AddListener(PageLeft);
+        pageRightBtn.onClick.AddListener(PageRight);
+        addUserBtn.onClick.AddListener(GoAddUser);
+        administratorBtn.onClick.AddListener(Goadministrator);
     }
 
     /// <summary>
-    /// Listeners are added on every call, so calling Init twice makes each button fire its handler
-    /// twice.
+    /// Runs at login and after every add or edit; the buttons are wired once, in Start.
     /// </summary>
     public UserInfoManager Init() {
         mainManager = manager.GetComponent<MainManager>();
@@ -48,11 +50,6 @@ public class UserInfoManager : MonoBehaviour {
         // The first fetch uses whatever text the search box holds at this moment as the filter.
         StartCoroutine(PostGetUserInfo());
 
-        searchBtn.onClick.AddListener(SearchUser);
-        pageLeftBtn.onClick.AddListener(PageLeft);
-        pageRightBtn.onClick.AddListener(PageRight);
-        addUserBtn.onClick.AddListener(GoAddUser);
-        administratorBtn.onClick.AddListener(Goadministrator);
         return this;
     }
 
@@ -100,9 +97,7 @@ public class UserInfoManager : MonoBehaviour {
                     info.id = (string)data[i]["id"];
                     info.name = (string)data[i]["name"];
                     info.phone = (string)data[i]["phone"];
-                    // Sex is derived from the id field, not from a separate sex field in the
-                    // reply.
-                    info.sex = Tools.GetSexStr((string)data[i]["id"]);
+                    info.sex = Tools.GetSexStr((string)data[i]["sex"]);
                     info.birthday = (string)data[i]["birthday"];
                     info.create_time = (string)data[i]["create_time"];
                     info.hospital = (string)data[i]["hospital"];

@@ -1,4 +1,3 @@
-using DaldeVex;
 using HealthEntities;
 using System;
 using System.Collections.Generic;
@@ -135,13 +134,13 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
 			YanWeiPositions.Add(targetName, ywp);
         }
 
-        if (CanCreateTargetPos(ywp))
+        if (!CanCreateTargetPos(ywp))
         {
-            ywp.AddTargetPosition(position);
+            return;
         }
+        ywp.AddTargetPosition(position);
 
-        // Only one closing call happens, because later taps add nothing and the count stays at the
-        // limit.
+        // Only the tap that adds the last point closes the shape; later taps return above.
         if (ywp.TargetPositions.Count == MaxCreateTargetPos)
         {
             ywp.End();
@@ -377,7 +376,7 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
     public void SaveData()
     {
         Debug.Log("YanWeiManager SaveData");
-        SceneManager.LoadScene("Splash");
+        UnitySingleton<ReportYanWeiResult>.Instance.SaveData(OddResult, OddScreenshotImagePath, EvenResult, EvenScreenshotImagePath);
     }
 
     public bool CanMove(YanWeiDragController controller)

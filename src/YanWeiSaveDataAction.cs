@@ -5,7 +5,7 @@ public class YanWeiSaveDataAction : GameStateAction
 {
 	protected override void OnEnter()
 	{
-		// Entering this state loads the Splash scene, leaving the exam.
+		// Entering this state saves both eyes' results for the current patient's report.
 		UnitySingleton<YanWeiManager>.Instance.SaveData();		
 	}
 }

@@ -1,0 +1,8 @@
+/// <summary>
+/// 登录状态
+/// </summary>
+public enum GameStateType
+{
+    LoginFailed,
+    LoginSuccess
+}

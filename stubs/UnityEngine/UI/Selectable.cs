@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.UI.Selectable (Unity UI): base of the controls a user works (Button,
+// Toggle, InputField, Dropdown). A control that is not interactable ignores clicks and typing.
+namespace UnityEngine.UI
+{
+    public class Selectable : UnityEngine.EventSystems.UIBehaviour
+    {
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Graphic m_TargetGraphic;
+
+        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
+
+        public virtual bool IsInteractable() { return m_Interactable; }
+    }
+}

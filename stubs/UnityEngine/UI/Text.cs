@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.UI.Text (Unity UI): a label. Keeps its string (never null, as in Unity).
+namespace UnityEngine.UI
+{
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] private string m_Text = "";
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? ""; }
+        }
+    }
+}
