@@ -15,15 +15,17 @@ namespace HostScenes
         public static int Main(string[] args)
         {
             string scene = null;
+            HttpManager.LocalIP = "127.0.0.1";
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--api" && i + 1 < args.Length) HttpManager.ApiUrl = args[++i].TrimEnd('/');
+                else if (args[i] == "--ip" && i + 1 < args.Length) HttpManager.LocalIP = args[++i];
                 else if (args[i] == "--data" && i + 1 < args.Length) Engine.DataPath = Engine.PersistentDataPath = System.IO.Path.GetFullPath(args[++i]);
                 else if (scene == null) scene = args[i];
             }
             if (scene == null)
             {
-                Console.WriteLine("usage: host <Scene> [--api <url>] [--data <folder>]");
+                Console.WriteLine("usage: host <Scene> [--api <url>] [--data <folder>] [--ip <address>]");
                 return 2;
             }
             SceneKit.RegisterAll();
@@ -49,6 +51,7 @@ namespace HostScenes
                 else if (lines.IsCompleted) break;
                 else Engine.Step();
             }
+            Engine.Reset(); // as Unity destroys everything on quit: OnDestroy closes sockets and threads
             return 0;
         }
 

@@ -43,8 +43,12 @@ public class HttpManager : MonoBehaviour
         return webRequest;
     }
 
+    /// <summary>Set by the start: the address GetIP gives, so the headset listens on this machine.</summary>
+    public static string LocalIP;
+
     public static string GetIP(ADDRESSFAM Addfam)
     {
+        if (LocalIP != null) return LocalIP;
         //Return null if ADDRESSFAM is Ipv6 but Os does not support it
         if (Addfam == ADDRESSFAM.IPv6 && !Socket.OSSupportsIPv6)
         {

@@ -28,7 +28,7 @@ public class LanguageManager : UnitySingleton<LanguageManager>
             return;
         }
 
-        JsonData jsonData = JsonMapper.ToObject<JsonData>(File.ReadAllText(path));
+        JsonData jsonData = JsonMapper.ToObject(File.ReadAllText(path));
         JsonData jsonKeys = jsonData["Keys"];
         for (int i = 0; i < jsonKeys.Count; i++)
         {

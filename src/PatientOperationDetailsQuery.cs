@@ -86,6 +86,11 @@ public class PatientOperationDetailsQuery : MonoBehaviour
 
     public void CleanTable()
     {
+        // 场景卸载时对象池可能已不在
+        if (PoolManagerHelper.Instance == null)
+        {
+            return;
+        }
         // 只回收激活的子物体，未激活的已在对象池里
         foreach (Transform t in transform)
         {

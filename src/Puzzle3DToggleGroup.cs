@@ -24,8 +24,8 @@ public class Puzzle3DToggleGroup : UnitySingleton<Puzzle3DToggleGroup>
     {
         if (toggleGroup == null)
         {
-            // ActiveToggles yields only toggles that are on.
-            toggleGroup = GetComponent<ToggleGroup>().ActiveToggles();
+            // Every toggle of the group, so the saved mode can be switched on.
+            toggleGroup = GetComponentsInChildren<Toggle>();
         }
         if (toggleGroup == null)
         {

@@ -65,6 +65,7 @@ public class TrackManager : UnitySingleton<TrackManager>, IGameCallback
         {
             item.Reset();
         }
+        lastTrackItem = trackItems.Count > 0 ? trackItems.Last().Value : null;
     }
     public void OnGameStop() { }
 }

@@ -6,6 +6,7 @@ using HealthEntities;
 using Sqo;
 using StandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -27,6 +28,10 @@ public class AppTests : EngineTest
 
     public override void Dispose()
     {
+        // Close the database before the test's folder goes: after Application.Quit the engine's
+        // reset raises no second Application.quitting, and a later open would flush into a gone folder.
+        Engine.Reset();
+        DatabaseFactory.Close();
         base.Dispose();
         Directory.SetCurrentDirectory(oldCurrentDirectory);
     }
@@ -380,11 +385,14 @@ public class AppTests : EngineTest
         AddTrainings("张三", "9");
 
         RowClick("张三", "XunLianButton");
-        Engine.RunSeconds(1);
+        Click("MainMenu/UI/XunLian/Menu/WordRunnerButton");
+        Assert.True(SceneManager.GetSceneByName("WordRunner").isLoaded);
+        Engine.RunSeconds(0.5f);
         Assert.Null(PromptText());
-        Engine.RunSeconds(1.5f);
+        Engine.RunSeconds(2f);
         Assert.Equal("本次训练已达到最长训练时间，请休息一下。", PromptText());
         Assert.True(Find("MainMenu/UI/XunLian/None").GetComponent<GameState>().IsEnter);
+        Assert.False(SceneManager.GetSceneByName("WordRunner").isLoaded);
         Assert.True(Shown("MainMenu/UI/XunLian/Menu"));
     }
 
@@ -413,17 +421,16 @@ public class AppTests : EngineTest
         TopUpFromDrive(30);
         AddTrainings("张三", "5");
 
+        // an examination of yesterday, with its JingXi result, already in the database
+        Patient p = Stored("张三");
+        DateTime first = DateTime.Now.AddDays(-1);
+        Db().StoreObject(new ReportHistory { OwnerPatient = p, LastUpdate = first });
+        Db().StoreObject(new JingXiResult { OwnerPatient = p, LastUpdate = first, Result = "85" });
+
         RowClick("张三", "JianChaButton");
-        UnitySingleton<ReportJingXiResult>.Instance.SaveData("85");   // as the JingXi game saves its score
-        DateTime first = UnitySingleton<ReportManager>.Instance.GetCurrentDate();
-        BackToPatients("JianCha");
-        Engine.RunSeconds(1);
-        System.Threading.Thread.Sleep(20);
-        RowClick("张三", "JianChaButton");
-        UnitySingleton<ReportJingXiResult>.Instance.SaveData("90");
+        UnitySingleton<ReportJingXiResult>.Instance.SaveData("90");   // as the JingXi game saves its score
         DateTime second = UnitySingleton<ReportManager>.Instance.GetCurrentDate();
         BackToPatients("JianCha");
-        Assert.NotEqual(first, second);
 
         RowClick("张三", "ReportHistoryButton");
         var rows = Rows("App/ReportPrint/ReportHistory/List");
@@ -435,6 +442,7 @@ public class AppTests : EngineTest
         Assert.True(Shown("App/ReportPrint/ReportHistory/PrintView"));
         Assert.Equal("张三", Txt("Report/Canvas/PatientInfo/Name"));
         Assert.Equal("85", Txt("Report/Canvas/JingXi/Result"));
+        Assert.Equal(first.ToString("yyyy-MM-dd"), Txt("Report/Canvas/Date"));
         Assert.True(Find("Report/Canvas/BingZhong/RuoShi").GetComponent<Toggle>().isOn);
         Click("App/ReportPrint/ReportHistory/PrintView/PrintButton");
         string printed = Path.Combine(Engine.PersistentDataPath, "Printed");
@@ -451,7 +459,7 @@ public class AppTests : EngineTest
         Assert.True(Shown("App/ReportPrint/UserInfo"));
         Assert.Equal(second.ToString("yyyy-MM-dd"), Txt("Report/Canvas/Date"));
         Assert.Equal("90", Txt("Report/Canvas/JingXi/Result"));
-        Assert.Equal("3", Txt("Report/Canvas/PatientInfo/XunLianCount"));
+        Assert.Equal("4", Txt("Report/Canvas/PatientInfo/XunLianCount"));
         Click("App/ReportPrint/UserInfo/PrintButton");
         Assert.Equal(2, Directory.GetFiles(printed, "*.png").Length);
     }

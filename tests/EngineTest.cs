@@ -25,6 +25,7 @@ public abstract class EngineTest : IDisposable
         Engine.Reset();
         Engine.DataPath = Engine.PersistentDataPath = Path.Combine(Root, "Data");
         Engine.Reset();
+        HttpManager.LocalIP = "127.0.0.1"; // the headset listens on loopback, as the host starts it
         SceneKit.RegisterAll();
     }
 

@@ -101,7 +101,8 @@ public class HeadsetAppTests : EngineTest
         GameObject main = GameObject.Find("MainManager(Clone)");
         var scenes = new (int id, string name)[]
         {
-            (1, "Same"), (3, "Blend"), (4, "litishi"), (5, "Contrast"), (6, "Outline"), (10, "Contrast2"), (11, "Contrast4"), (0, "Main")
+            (1, "Same"), (2, "1-1YanWei"), (3, "Blend"), (4, "litishi"), (5, "Contrast"), (6, "Outline"), (7, "KongJian"),
+            (8, "JingXi"), (9, "SeJue"), (10, "Contrast2"), (11, "Contrast4"), (0, "Main")
         };
         foreach (var s in scenes)
         {
@@ -387,7 +388,7 @@ public class HeadsetAppTests : EngineTest
     void Open(int id, string scene)
     {
         Send("OpenScene " + id);
-        Until(() => Engine.FindPath("/" + scene) != null);
+        Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene);
         Engine.Step(3);
     }
 

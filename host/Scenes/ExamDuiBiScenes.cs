@@ -48,7 +48,7 @@ namespace HostScenes
             {
                 string n = level.ToString("D2");
                 GameObject state = State<GameState>(guan, "Guan" + n);
-                string cs = (0.3f * level).ToString("0.00");
+                string cs = (0.3f * level).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 int right = (level * 2) % Directions.Length;
                 Label(state, "Level", "第" + level + "关  logCS " + cs, 960, 900);
                 Picture(state, "Grating", "DuiBi/" + Directions[right].name, 960, 600, 300, 300);

@@ -87,18 +87,9 @@ namespace Sqo
         }
 
         /// <summary>Writes the store to its file (it is already written after every change).</summary>
-        public void Flush()
-        {
-            lock (gate)
-            {
-                Save();
-            }
-        }
-
-        /// <summary>Closes the database; the file already holds every change.</summary>
+        /// <summary>Closes the database; the file already holds every change, so nothing is left to write.</summary>
         public void Close()
         {
-            Flush();
         }
 
         private List<T> Snapshot<T>()

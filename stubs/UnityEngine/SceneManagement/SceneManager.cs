@@ -27,7 +27,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-
         public static int sceneCount => Engine.LoadedScenes.Count;
         public static Scene GetActiveScene() => new Scene(Engine.ActiveSceneData());
         public static Scene GetSceneAt(int index) => new Scene(Engine.LoadedScenes[index]);
