@@ -29,6 +29,7 @@ public class Win_GameOver : MonoBehaviour
         UIRoot.Close(gameObject);
         int index;
         Game.image = Content.currentGame.GetNextPic(Game.image, out index);
+        Game.index = index;
         EventDispatcher.SendEvent(EventName.BoardStartGame, new object[] { Game.image, index });
     }
 

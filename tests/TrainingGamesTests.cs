@@ -193,7 +193,7 @@ public class TrainingGamesTests : EngineTest
         Click("ChaoShiLi/Win_GameOver/NextPicButton");
         Assert.Same(Images("Game1")[3], BoardPicture());
         Assert.Equal(4, Pieces());
-        // The reference keeps picture 3 here: NextPic never sets Game.index (notes §5.4, not mended).
+        Assert.Equal(Source(4), Reference());                              // the next picture's reference
 
         Click("ChaoShiLi/Win_Board/FinishButton");
         Click("ChaoShiLi/Win_GameOver/BackGameMenuButton");
