@@ -273,12 +273,15 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
     }
 
     /// <summary>
-    /// The captured texture itself is not used; the capture only moves on to the last target's End
-    /// state.
+    /// The captured texture is saved as this eye's screenshot for the report; the capture then moves
+    /// on to the last target's End state.
     /// </summary>
     private void OnScreenShot(Texture2D tex2D)
     {
         Debug.Log("截图");
+        string dir = Application.persistentDataPath + "/Screenshots";
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllBytes(GetScreenshotImagePath(dir), tex2D.EncodeToPNG());
 		GameStateHelper.ChangeGameState($"{ChangeStateNamePrefix}/{lastTargetName}/End");
     }
 

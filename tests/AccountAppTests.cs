@@ -20,6 +20,7 @@ public class AccountAppTests : EngineTest
 
     public AccountAppTests()
     {
+        PathPrefix = M;   // every object of these tests sits under the Managers prefab
         admin = server.AddAccount("admin", "123456", "市人民医院", 7);
         server.Start(0);
         HttpManager.ApiUrl = server.Url;
@@ -33,31 +34,9 @@ public class AccountAppTests : EngineTest
 
     // ---- helpers ----------------------------------------------------------------------------------
 
-    static GameObject Find(string path)
-    {
-        GameObject go = Engine.FindPath(path.StartsWith(M) ? path : M + path);
-        Assert.True(go != null, "no object " + path);
-        return go;
-    }
-
-    static void Click(string path) { Click(Find(path)); }
-    static void Click(GameObject go) { Engine.Click(go); Engine.RunUntilIdle(); }
-    static void Type(string path, string text) { Engine.Type(Find(path), text); }
-    static string Txt(string path) { return Find(path).GetComponent<Text>().text; }
     static string Field(string path) { return Find(path).GetComponent<InputField>().text; }
-    static bool Shown(string path) { return Find(path).activeInHierarchy; }
     static string DialogMessage() { return Shown("Dialog/Window") ? Txt("Dialog/Window/Message") : null; }
     static AccountInfo Info() { return Engine.FindPath("Managers(Clone)").GetComponent<AccountInfo>(); }
-
-    static List<GameObject> Rows(string listPath)
-    {
-        var rows = new List<GameObject>();
-        foreach (Transform t in Find(listPath).transform)
-            if (t.gameObject.activeSelf) rows.Add(t.gameObject);
-        return rows;
-    }
-
-    static string RowText(GameObject row, string child) { return row.transform.Find(child).GetComponent<Text>().text; }
 
     void LogIn(string user = "admin", string password = "123456", bool remember = false)
     {

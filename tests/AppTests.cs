@@ -36,40 +36,12 @@ public class AppTests : EngineTest
         Directory.SetCurrentDirectory(oldCurrentDirectory);
     }
 
-    // PoolManagerHelper keeps prefabs in static caches; a reset of the engine destroys the prefabs.
-    static void ClearPoolCaches()
-    {
-        PoolManagerHelper.cachePrefabs.Clear();
-        PoolManagerHelper.cacheInstances.Clear();
-    }
-
     // ---- helpers ----------------------------------------------------------------------------------
 
-    static GameObject Find(string path)
-    {
-        GameObject go = Engine.FindPath(path);
-        Assert.True(go != null, "no object " + path);
-        return go;
-    }
-
-    static void Click(string path) { Click(Find(path)); }
-    static void Click(GameObject go) { Engine.Click(go); Engine.RunUntilIdle(); }
-    static void Type(string path, string text) { Engine.Type(Find(path), text); }
-    static string Txt(string path) { return Find(path).GetComponent<Text>().text; }
-    static bool Shown(string path) { return Find(path).activeInHierarchy; }
     static string PromptText() { return Shown("App/PromptPanel") ? Txt("App/PromptPanel/Text") : null; }
     static Siaqodb Db() { return DatabaseFactory.GetDB(); }
     static Patient Stored(string name) { return Db().Cast<Patient>().Where(p => p.Name == name).FirstOrDefault(); }
 
-    static List<GameObject> Rows(string listPath)
-    {
-        var rows = new List<GameObject>();
-        foreach (Transform t in Find(listPath).transform)
-            if (t.gameObject.activeSelf) rows.Add(t.gameObject);
-        return rows;
-    }
-
-    static string RowText(GameObject row, string child) { return row.transform.Find(child).GetComponent<Text>().text; }
     static List<string> Names() { return Rows("App/Patient/Main/Table").Select(r => RowText(r, "NameText")).ToList(); }
     static GameObject Row(string name) { return Rows("App/Patient/Main/Table").Single(r => RowText(r, "NameText") == name); }
     static void RowClick(string name, string button) { Click(Row(name).transform.Find(button).gameObject); }

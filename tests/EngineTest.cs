@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using HostScenes;
 using StandIn;
+using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,6 +29,7 @@ public abstract class EngineTest : IDisposable
         Engine.Reset();
         Engine.DataPath = Engine.PersistentDataPath = Path.Combine(Root, "Data");
         Engine.Reset();
+        PathPrefix = "";
         HttpManager.LocalIP = "127.0.0.1"; // the headset listens on loopback, as the host starts it
         SceneKit.RegisterAll();
     }
@@ -34,6 +39,53 @@ public abstract class EngineTest : IDisposable
     {
         SceneManager.LoadScene(scene);
         Engine.Step();
+    }
+
+    // ---- helpers shared by the test classes ------------------------------------------------------
+
+    /// <summary>Put before a path that does not start with it (set by a class whose objects share one root).</summary>
+    protected static string PathPrefix = "";
+
+    protected static GameObject Find(string path)
+    {
+        GameObject go = Engine.FindPath(path.StartsWith(PathPrefix) ? path : PathPrefix + path);
+        Assert.True(go != null, "no object " + path);
+        return go;
+    }
+
+    protected static void Click(string path) { Click(Find(path)); }
+    protected static void Click(GameObject go) { Engine.Click(go); Engine.RunUntilIdle(); }
+    protected static void Type(string path, string text) { Engine.Type(Find(path), text); }
+    protected static string Txt(string path) { return Find(path).GetComponent<Text>().text; }
+    protected static bool Shown(string path) { return Find(path).activeInHierarchy; }
+
+    protected static List<GameObject> Rows(string listPath)
+    {
+        var rows = new List<GameObject>();
+        foreach (Transform t in Find(listPath).transform)
+            if (t.gameObject.activeSelf) rows.Add(t.gameObject);
+        return rows;
+    }
+
+    protected static string RowText(GameObject row, string child) { return row.transform.Find(child).GetComponent<Text>().text; }
+
+    /// <summary>Runs frames until done holds (frames may come in on another thread).</summary>
+    protected static void Until(Func<bool> done, double seconds = 10)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            Engine.Step();
+            Thread.Sleep(2);
+        }
+    }
+
+    /// <summary>PoolManagerHelper keeps prefabs in static caches; a reset of the engine destroys the prefabs.</summary>
+    protected static void ClearPoolCaches()
+    {
+        PoolManagerHelper.cachePrefabs.Clear();
+        PoolManagerHelper.cacheInstances.Clear();
     }
 
     public virtual void Dispose()

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using ControllerStandIn;
 using HealthEntities;
 using StandIn;
@@ -24,8 +23,7 @@ public class ExamGamesTests : EngineTest
     public ExamGamesTests()
     {
         System.IO.Directory.SetCurrentDirectory(Root);   // the top-up drive "e:\" is a folder here
-        PoolManagerHelper.cachePrefabs.Clear();            // static caches of prefabs a reset destroyed
-        PoolManagerHelper.cacheInstances.Clear();
+        ClearPoolCaches();                               // static caches of prefabs a reset destroyed
     }
 
     public override void Dispose()
@@ -37,18 +35,9 @@ public class ExamGamesTests : EngineTest
 
     // ---- helpers ----------------------------------------------------------------------------------
 
-    static GameObject Find(string path)
-    {
-        GameObject go = Engine.FindPath(path);
-        Assert.True(go != null, "no object " + path);
-        return go;
-    }
-
-    static void Click(string path) { Click(Find(path)); }
-    static void Click(GameObject go) { Engine.Click(go); Engine.RunUntilIdle(); }
     static void Drag(string path, float dx, float dy) { Engine.Drag(Find(path), dx, dy); Engine.RunUntilIdle(); }
-    static string Txt(string path) { return Find(path).GetComponent<Text>().text; }
-    static bool Shown(string path) { GameObject go = Engine.FindPath(path); return go != null && go.activeInHierarchy; }
+    // Unlike the shared Shown, a missing object is not shown (no assertion).
+    new static bool Shown(string path) { GameObject go = Engine.FindPath(path); return go != null && go.activeInHierarchy; }
     static bool On(string path) { return Find(path).GetComponent<Toggle>().isOn; }
     static string[] Exceptions() { return Engine.Errors.Where(e => e.Contains("Exception")).ToArray(); }
 
@@ -336,6 +325,7 @@ public class ExamGamesTests : EngineTest
 
         OpenReport("1-1YanWei");
         Assert.True(On("Report/Canvas/YanWei/LeftEyeYiZhi"));
+        Assert.NotNull(Find("Report/Canvas/YanWei/RightImage").GetComponent<RawImage>().texture); // the right eye's screenshot
         Assert.False(On("Report/Canvas/YanWei/RightEyeYiZhi") || On("Report/Canvas/YanWei/NoYiZhi"));
     }
 
@@ -397,16 +387,5 @@ public class ExamGamesTests : EngineTest
         BluethParams found = null;
         Until(() => { BluethParams p; while (link.TryTake(out p)) if (match(p)) { found = p; return true; } return false; });
         return found;
-    }
-
-    static void Until(Func<bool> done, double seconds = 10)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-        while (!done())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out");
-            Engine.Step();
-            Thread.Sleep(2);
-        }
     }
 }

@@ -400,18 +400,6 @@ public class HeadsetAppTests : EngineTest
         return p;
     }
 
-    /// <summary>Runs headset frames until done holds (frames come in on the link's own thread).</summary>
-    static void Until(Func<bool> done, double seconds = 10)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-        while (!done())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out");
-            Engine.Step();
-            Thread.Sleep(2);
-        }
-    }
-
     /// <summary>Nothing more comes from the headset.</summary>
     void Quiet()
     {

@@ -17,21 +17,9 @@ public class TrainingGamesTests : EngineTest
     {
         // Static state of src and the puzzle kit that outlives a scene: the pool's prefab caches
         // (their prefabs are gone after a reset) and the kit's current selection.
-        PoolManagerHelper.cachePrefabs.Clear();
-        PoolManagerHelper.cacheInstances.Clear();
+        ClearPoolCaches();
         Game.gameID = 0; Game.index = 0; Game.image = null; Game.piecesX = Game.piecesY = 3;
     }
-
-    static GameObject Find(string path)
-    {
-        GameObject go = Engine.FindPath(path);
-        Assert.True(go != null, "no object " + path);
-        return go;
-    }
-
-    static string Txt(string path) => Find(path).GetComponent<Text>().text;
-    static bool Shown(string path) => Find(path).activeInHierarchy;
-    static void Click(string path) { Engine.Click(Find(path)); Engine.RunUntilIdle(); }
 
     // ---- word runner -----------------------------------------------------------------------------
 

@@ -7,9 +7,7 @@ namespace OpenCVForUnity
         public const int CV_8U = 0;
         public const int CV_32F = 5;
 
-        public const int CV_8UC1 = CV_8U;
         public const int CV_8UC3 = CV_8U + (2 << 3);
-        public const int CV_8UC4 = CV_8U + (3 << 3);
 
         internal static int makeType(int depth, int channels)
         {

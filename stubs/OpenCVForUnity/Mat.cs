@@ -33,11 +33,6 @@ namespace OpenCVForUnity
             return _cols;
         }
 
-        internal int type()
-        {
-            return _type;
-        }
-
         internal int channels()
         {
             return CvType.channels(_type);

@@ -33,9 +33,6 @@ namespace Sqo
             Load();
         }
 
-        /// <summary>The folder this database lives in.</summary>
-        public string DbPath => folder;
-
         /// <summary>
         /// Inserts the object, or updates it when this instance (or, for an entity with an OID, an
         /// object of the same type and OID) was stored before. An entity gets its OID on first store.

@@ -28,8 +28,6 @@ namespace StandIn
         }
         public static string PersistentDataPath { get => persistentPath ?? DataPath; set => persistentPath = value?.TrimEnd('/', '\\'); }
 
-        public static float DeltaTime { get => Time.step; set => Time.step = value; }
-
         public static bool QuitRequested { get; private set; }
         static bool quittingRaised, resetting;
 
@@ -85,7 +83,6 @@ namespace StandIn
 
         // ---- reset
         public static void Reset() => ResetCore(false);
-        public static void ResetAll() => ResetCore(true);
 
         static void ResetCore(bool builders)
         {
@@ -93,8 +90,7 @@ namespace StandIn
             resetting = true;
             try
             {
-                foreach (var s in LoadedScenes.Concat(new[] { dontDestroy }).ToArray())
-                    foreach (var r in s.roots.ToArray()) DestroyNow(r);
+                DestroyTree(LoadedScenes.Concat(new[] { dontDestroy }).SelectMany(s => s.roots).ToArray());
                 foreach (var r in assets.roots.ToArray()) DestroyNow(r);
                 foreach (var g in objects) g.destroyed = true;
             }
@@ -131,11 +127,5 @@ namespace StandIn
         /// <summary>Adds a call to an event as a scene file's inspector wiring would (a persistent call:
         /// kept by RemoveAllListeners, copied by Instantiate).</summary>
         public static void AddPersistentListener(UnityEventBase ev, Delegate call) { if (call != null) ev.persistent.Add(call); }
-
-        /// <summary>Names a user layer (8..31) for LayerMask.NameToLayer/LayerToName.</summary>
-        public static void SetLayerName(int layer, string name) => LayerMask.names[layer] = name;
-
-        /// <summary>Sets the screen size that Screen.width/height report.</summary>
-        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
     }
 }

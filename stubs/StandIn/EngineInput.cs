@@ -16,8 +16,6 @@ namespace StandIn
         static readonly HashSet<KeyCode> tapped = new HashSet<KeyCode>();
         static readonly List<Action> pointerActions = new List<Action>();
 
-        public static Vector3 MousePosition { get => Input.mouse; set => Input.mouse = value; }
-
         static void BeginInputFrame()
         {
             foreach (var (key, ev) in keyQueue)
@@ -51,7 +49,6 @@ namespace StandIn
             keyQueue.Add((key, KeyEvent.Up));
         }
 
-        static GameObject Target(string path) => FindPath(path) ?? throw new ArgumentException("no object at path '" + path + "'");
         static void CheckClickable(GameObject go)
         {
             if (go == null) throw new ArgumentNullException(nameof(go));
@@ -74,7 +71,7 @@ namespace StandIn
             Vector2 pos = Input.mouse;
             return new PointerEventData(EventSystem.current)
             {
-                position = pos, pressPosition = pos, button = PointerEventData.InputButton.Left, eligibleForClick = true, clickCount = 1
+                position = pos, button = PointerEventData.InputButton.Left, eligibleForClick = true
             };
         }
 
@@ -110,7 +107,6 @@ namespace StandIn
         /// <summary>Clicks an object: mouse button 0 down and up in one frame at its screen point,
         /// OnMouseDown/OnMouseUp/OnMouseUpAsButton if it has a Collider, then pointer enter/down/up/click
         /// (bubbling to the nearest handler) and selection; then steps that frame.</summary>
-        public static void Click(string path) => Click(Target(path));
         public static void Click(GameObject go)
         {
             CheckClickable(go);
@@ -139,7 +135,6 @@ namespace StandIn
         /// <summary>Drags an object by (dx, dy) screen pixels over several frames: press (OnMouseDown,
         /// pointer down), moves (begin drag, drag, OnMouseDrag), release (pointer up, end drag,
         /// OnMouseUp, and OnMouseUpAsButton if the pointer is still over its collider); no click.</summary>
-        public static void Drag(string path, float dx, float dy) => Drag(Target(path), dx, dy);
         public static void Drag(GameObject go, float dx, float dy)
         {
             const int moves = 5;

@@ -113,7 +113,7 @@ namespace StandIn
 
         internal sealed class Routine
         {
-            public MonoBehaviour owner; public IEnumerator root; public string methodName; public Coroutine handle;
+            public MonoBehaviour owner; public string methodName; public Coroutine handle;
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public Wait wait; public double until; public int frame, phase; public AsyncOperation op; public Routine other;
             public bool done;
@@ -129,7 +129,7 @@ namespace StandIn
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.gameObject.name}' is inactive!");
                 return null;
             }
-            var r = new Routine { owner = owner, root = e, methodName = name };
+            var r = new Routine { owner = owner, methodName = name };
             r.handle = new Coroutine { routine = r };
             r.stack.Push(e);
             routines.Add(r);
@@ -197,7 +197,7 @@ namespace StandIn
                     if (Due(r, Wait.Routine) && !r.owner.destroyed) Advance(r);
         }
 
-        // ---- Invoke / InvokeRepeating
+        // ---- Invoke
         sealed class Invocation { public MonoBehaviour owner; public string name; public MethodInfo method; public double due; public float rate; public int frame; }
         static readonly List<Invocation> invokes = new List<Invocation>();
 
@@ -212,7 +212,6 @@ namespace StandIn
             invokes.Add(new Invocation { owner = owner, name = name, method = m, due = Time.now + time, rate = rate, frame = Time.frames });
         }
         internal static void CancelInvokes(MonoBehaviour owner, string name) => invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour owner, string name) => invokes.Any(i => i.owner == (object)owner && (name == null || i.name == name));
 
         static void RunInvokes()
         {

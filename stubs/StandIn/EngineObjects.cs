@@ -218,9 +218,11 @@ namespace StandIn
             }
         }
 
-        static void DestroyTree(GameObject root)
+        // Every OnDisable of the trees runs before any OnDestroy, as when Unity unloads a scene.
+        internal static void DestroyTree(params GameObject[] roots)
         {
-            var all = root.Descendants(true).ToList();
+            roots = roots.Where(r => !Object.IsNull(r)).ToArray();
+            var all = roots.SelectMany(r => r.Descendants(true)).ToList();
             foreach (var g in all) dying.Add(g);
             try
             {
@@ -230,9 +232,12 @@ namespace StandIn
                 foreach (var g in all)
                     foreach (var mb in g.components.OfType<MonoBehaviour>().ToArray())
                         if (mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
-                var t = root.transform;
-                if (t.m_Parent != null) t.m_Parent.children.Remove(t);
-                else RootList(root)?.Remove(root);
+                foreach (var root in roots)
+                {
+                    var t = root.transform;
+                    if (t.m_Parent != null) t.m_Parent.children.Remove(t);
+                    else RootList(root)?.Remove(root);
+                }
                 foreach (var g in all)
                 {
                     foreach (var c in g.components) { c.destroyed = true; if (c is MonoBehaviour mb) Forget(mb); }

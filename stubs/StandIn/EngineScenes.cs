@@ -102,7 +102,7 @@ namespace StandIn
 
         static void Unload(SceneData d, bool all = false)
         {
-            foreach (var r in d.roots.ToArray()) DestroyNow(r);
+            DestroyTree(d.roots.ToArray());
             d.loaded = false;
             LoadedScenes.Remove(d);
             if (active == d) active = all ? null : LoadedScenes.FirstOrDefault();

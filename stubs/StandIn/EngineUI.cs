@@ -11,13 +11,6 @@ namespace StandIn
 {
     public static partial class Engine
     {
-        public static void Type(string path, string text)
-        {
-            var go = FindPath(path);
-            if (go == null) throw new ArgumentException("no object at path " + path);
-            Type(go, text);
-        }
-
         // The user replaces the field's text with text and ends the edit: onValueChanged (when the
         // text changed), then onEndEdit. Then one frame runs.
         public static void Type(GameObject go, string text)

@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
 
     public class Camera : Behaviour
@@ -18,7 +18,6 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public int cullingMask = -1;
         public float fieldOfView = 60f;
-        public float depth;
         public RenderTexture targetTexture;
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
@@ -26,7 +25,6 @@ namespace UnityEngine
 
         float Z => transform.position.z;
         public Ray ScreenPointToRay(Vector3 p) => new Ray(new Vector3(p.x, p.y, Z), Vector3.forward);
-        public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x, p.y, Z + p.z);
         public Vector3 WorldToScreenPoint(Vector3 w) => new Vector3(w.x, w.y, w.z - Z);
 
         // Rendering clears the target texture to the background (nothing else is drawn).
@@ -52,10 +50,8 @@ namespace UnityEngine
     public class Material : Object
     {
         public Shader shader;
-        public Color color = Color.white;
         public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; m_Name = shader?.name ?? ""; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; m_Name = source.m_Name; }
     }
 
     public class Renderer : Component
@@ -63,17 +59,6 @@ namespace UnityEngine
         public bool enabled = true;
         [NonSerialized] internal bool visible;
         public Material sharedMaterial;
-        // Unity gives each renderer its own copy of the shared material on first use.
-        [NonSerialized] bool ownMaterial;
-        public Material material
-        {
-            get
-            {
-                if (!ownMaterial) { sharedMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material(Shader.Find("Standard")); ownMaterial = true; }
-                return sharedMaterial;
-            }
-            set { sharedMaterial = value; ownMaterial = true; }
-        }
     }
     public class MeshRenderer : Renderer { }
 
@@ -82,14 +67,12 @@ namespace UnityEngine
     {
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
     }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum WrapMode { Loop = 2, Default = 0 }
 
     public class AnimationState
     {
-        public string name;
         public float speed = 1f;
         public WrapMode wrapMode;
     }
@@ -104,7 +87,7 @@ namespace UnityEngine
             get
             {
                 if (name == null) return null;
-                if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState { name = name, wrapMode = wrapMode };
+                if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState { wrapMode = wrapMode };
                 return s;
             }
         }
@@ -123,9 +106,7 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1f;
         [NonSerialized] double playStart = double.NaN;
-        public bool isPlaying => !double.IsNaN(playStart) && clip != null && (loop || Time.now - playStart < clip.length);
         public void Play() => playStart = Time.now;
-        public void Stop() => playStart = double.NaN;
         public void PlayOneShot(AudioClip c) { }
     }
 }

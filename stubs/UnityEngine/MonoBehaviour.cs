@@ -33,18 +33,8 @@ namespace UnityEngine
             catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException); return null; }
             return Engine.StartRoutine(this, e, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(this, r => r.root == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopRoutines(this, r => r.handle == routine);
         public void StopCoroutine(string methodName) => Engine.StopRoutines(this, r => r.methodName == methodName);
-        public void StopAllCoroutines() => Engine.StopRoutines(this, r => true);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

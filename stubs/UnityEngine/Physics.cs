@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         // distance along the ray to this collider, or NaN when missed
-        internal virtual float Intersect(Ray ray, out Vector3 normal) { normal = default; return float.NaN; }
+        internal virtual float Intersect(Ray ray) { return float.NaN; }
     }
 
     public class BoxCollider : Collider
@@ -20,15 +20,13 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal override float Intersect(Ray ray, out Vector3 normal)
+        internal override float Intersect(Ray ray)
         {
-            normal = default;
             Transform t = transform;
             Vector3 o = t.InverseTransformPoint(ray.origin);
             Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - o;  // local step per world unit
             Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
             float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
-            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 if (Mathf.Abs(d[i]) < 1e-12f)
@@ -38,19 +36,12 @@ namespace UnityEngine
                 }
                 float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
                 if (t1 > t2) { var s = t1; t1 = t2; t2 = s; }
-                if (t1 > tNear) { tNear = t1; axis = i; }
+                if (t1 > tNear) tNear = t1;
                 if (t2 < tFar) tFar = t2;
                 if (tNear > tFar) return float.NaN;
             }
             if (tFar < 0f) return float.NaN;
-            if (tNear < 0f) { tNear = 0f; axis = -1; }   // origin inside the box
-            if (axis >= 0)
-            {
-                Vector3 n = Vector3.zero;
-                n[axis] = d[axis] > 0f ? -1f : 1f;
-                normal = t.TransformDirection(n).normalized;
-            }
-            else normal = -ray.direction;
+            if (tNear < 0f) tNear = 0f;   // origin inside the box
             return tNear;
         }
     }
@@ -59,10 +50,8 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider => m_Collider;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
     }
 
     public static class Physics
@@ -79,9 +68,9 @@ namespace UnityEngine
                 foreach (var c in go.GetComponents<Collider>())
                 {
                     if (!c.enabled) continue;
-                    float d = c.Intersect(ray, out var n);
+                    float d = c.Intersect(ray);
                     if (float.IsNaN(d) || d > maxDistance) continue;
-                    hits.Add(new RaycastHit { m_Collider = c, distance = d, point = ray.GetPoint(d), normal = n });
+                    hits.Add(new RaycastHit { m_Collider = c, distance = d, point = ray.GetPoint(d) });
                 }
             }
             return hits.OrderBy(h => h.distance).ToList();
@@ -96,7 +85,7 @@ namespace UnityEngine
     }
 
     // Unity's built-in layers plus the project's user layers (8 "left", 9 "right" as the headset
-    // scenes use them); more can be named with StandIn.Engine.SetLayerName.
+    // scenes use them).
     public struct LayerMask
     {
         internal static readonly string[] names = new string[32];
@@ -105,11 +94,6 @@ namespace UnityEngine
             names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
             names[8] = "left"; names[9] = "right";
         }
-        int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
-        public static implicit operator int(LayerMask m) => m.m_Mask;
-        public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's runtime services (UnityEngine: Time, Application, Screen, Debug, Resources,
 // AssetBundle, the coroutine yield instructions, AsyncOperation, the inspector attributes).
-// Time advances by a fixed step per frame (StandIn.Engine.DeltaTime) so runs repeat exactly.
+// Time advances by a fixed step per frame so runs repeat exactly.
 using System;
 using System.Collections;
 using System.IO;
@@ -17,13 +17,11 @@ namespace UnityEngine
         public static float time => (float)now;
         public static float deltaTime => step;
         public static float smoothDeltaTime => deltaTime;
-        public static int frameCount => frames;
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        OSXPlayer = 1, WindowsPlayer = 2, Android = 11, LinuxPlayer = 13
     }
 
     public static class Application
@@ -72,7 +70,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => Engine.LoadResource(path, typeof(Object));
-        public static Object Load(string path, Type systemTypeInstance) => Engine.LoadResource(path, systemTypeInstance);
         public static T Load<T>(string path) where T : Object => Engine.LoadResource(path, typeof(T)) as T;
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindObjects(typeof(T), true).Cast<T>().ToArray();
     }
@@ -98,7 +95,6 @@ namespace UnityEngine
         bool done;
         Action<AsyncOperation> onCompleted;
         public virtual bool isDone => done;
-        public float progress => done ? 1f : 0f;
         public event Action<AsyncOperation> completed
         {
             add { if (done) value?.Invoke(this); else onCompleted += value; }
@@ -115,7 +111,7 @@ namespace UnityEngine
 
     // Asset bundles are Unity's own binary format; the stand-in cannot read them, so a bundle made
     // from memory loads as null (as Unity gives for data that is not a bundle) and says so.
-    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
+    public class AssetBundleCreateRequest : AsyncOperation { }
     public class AssetBundle : Object
     {
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
@@ -134,7 +130,5 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 }

@@ -39,14 +39,6 @@ namespace UnityEngine
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (string.IsNullOrEmpty(json)) return;
-            try { JsonConvert.PopulateObject(json, objectToOverwrite, Settings); }
-            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
-        }
-
         // Unity's serializer: fields only (no properties), engine object references skipped, no
         // nulls written (a null string is "", a null array/list is [], a null nested object is a
         // default one), objects without a parameterless constructor still created.

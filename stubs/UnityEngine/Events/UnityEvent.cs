@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with 0..4
-// arguments. An event holds persistent calls (what a scene file wires in the inspector; the host's
+// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with 0 or 1
+// argument. An event holds persistent calls (what a scene file wires in the inspector; the host's
 // builders add them with StandIn.Engine.AddPersistentListener) and runtime listeners (AddListener).
-// Invoke calls the persistent calls first; RemoveAllListeners removes only runtime listeners; a
+// Invoke calls the persistent calls first; a
 // call whose target is a destroyed engine object is skipped. Instantiate copies the persistent calls,
 // pointing targets that lay inside the copied tree at their copies.
 using System;
@@ -12,9 +12,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -23,16 +20,8 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
         public int GetPersistentEventCount() => persistent.Count;
-        public Object GetPersistentTarget(int index) => persistent[index].Target as Object;
-        public string GetPersistentMethodName(int index) => persistent[index].Method.Name;
-        public void RemoveAllListeners() => runtime.Clear();
 
         internal void Add(Delegate d) { if (d != null) runtime.Add(d); }
-        internal void Remove(Delegate d)
-        {
-            int i = runtime.FindIndex(x => x.Equals(d));
-            if (i >= 0) runtime.RemoveAt(i);
-        }
 
         protected void InvokeAll(object[] args, Action<Delegate> typed, Type typedType)
         {
@@ -71,7 +60,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() => InvokeAll(Array.Empty<object>(), d => ((UnityAction)d)(), typeof(UnityAction));
     }
 
@@ -79,31 +67,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0), typeof(UnityAction<T0>));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(new object[] { arg0, arg1 }, d => ((UnityAction<T0, T1>)d)(arg0, arg1), typeof(UnityAction<T0, T1>));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) => InvokeAll(new object[] { arg0, arg1, arg2 }, d => ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2), typeof(UnityAction<T0, T1, T2>));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) => InvokeAll(new object[] { arg0, arg1, arg2, arg3 }, d => ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3), typeof(UnityAction<T0, T1, T2, T3>));
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Texture2D and UnityEngine.TextureFormat (Unity engine): real pixels in
-// memory (GetPixel/SetPixel, GetPixels/SetPixels, ReadPixels from the active RenderTexture or the
+// memory (GetPixel/SetPixel, GetPixels32/SetPixels32, ReadPixels from the active RenderTexture or the
 // blank screen), LoadImage through StbImageSharp and EncodeToPNG through StbImageWriteSharp.
 using System;
 using System.IO;
@@ -57,20 +57,6 @@ namespace UnityEngine
             return At(Index(x, y));
         }
 
-        public Color[] GetPixels()
-        {
-            var result = new Color[pixelWidth * pixelHeight];
-            for (int i = 0; i < result.Length; i++) result[i] = At(i * 4);
-            return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length < pixelWidth * pixelHeight)
-                throw new ArgumentException("Texture2D.SetPixels: array size does not match the texture");
-            for (int i = 0; i < pixelWidth * pixelHeight; i++) Put(i * 4, colors[i]);
-        }
-
         public Color32[] GetPixels32()
         {
             var result = new Color32[pixelWidth * pixelHeight];
@@ -93,7 +79,6 @@ namespace UnityEngine
 
         // The pixels live in memory already; nothing to upload.
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         // Copies the rectangle source (bottom-left origin) of RenderTexture.active, or of the blank
         // screen when none is active, into this texture at (destX, destY).

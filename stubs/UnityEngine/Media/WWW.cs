@@ -51,7 +51,6 @@ namespace UnityEngine
             isDone = true;
         }
 
-        public byte[] bytes { get { return received ?? new byte[0]; } }
         public string text { get { return DownloadHandler.TextOf(received); } }
 
         // A new texture of the downloaded image each time it is read, as in Unity.

@@ -14,10 +14,8 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         internal Scene(SceneData d) { data = d; }
         public string name => data?.name;
-        public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
         public int handle => data?.handle ?? 0;
-        public bool IsValid() => data != null;
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
         public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public bool Equals(Scene o) => data == o.data;
@@ -34,9 +32,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName, LoadSceneMode.Single, false);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, mode, false);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestLoad(sceneName, LoadSceneMode.Single, true);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, mode, true);
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => Engine.RequestUnload(Engine.LoadedScenes.FirstOrDefault(s => s.name == sceneName));
         public static AsyncOperation UnloadSceneAsync(Scene scene) => Engine.RequestUnload(scene.data);
     }
 }

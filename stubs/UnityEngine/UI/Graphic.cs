@@ -13,9 +13,6 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
-        // The nearest Canvas above (or on) this object.
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
         public virtual void SetNativeSize() { }
     }
 

@@ -31,10 +31,6 @@ namespace UnityEngine.UI
                 hits.Add(new RaycastResult
                 {
                     gameObject = g.gameObject,
-                    module = this,
-                    depth = i,
-                    index = hits.Count,
-                    screenPosition = eventData.position,
                 });
             }
             resultAppendList.AddRange(hits);

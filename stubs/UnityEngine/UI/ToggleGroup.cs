@@ -31,8 +31,6 @@ namespace UnityEngine.UI
 
         public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
 
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
-
         // As the group starts: one toggle on when switching off is not allowed, never more than one.
         protected override void Start()
         {
