@@ -65,15 +65,15 @@ namespace HostScenes
             Text(row, "BirthdayText");
             Text(row, "PhoneNumberText");
             Text(row, "XunLianCountText");
-            AppKit.Btn(row, "SelectButton", "选择");
-            AppKit.Btn(row, "EditButton", "编辑");
-            AppKit.Btn(row, "DeleteButton", "删除");
-            AppKit.Btn(row, "XunLianButton", "训练");
-            AppKit.Btn(row, "JianChaButton", "检查");
-            AppKit.Btn(row, "AddXunLianButton", "增加训练次数");
-            AppKit.Btn(row, "OperationHistoryButton", "检查训练记录");
-            AppKit.Btn(row, "ReportHistoryButton", "报告历史");
-            AppKit.Btn(row, "ReportPreviewButton", "最新报告");
+            Btn(row, "SelectButton", "选择");
+            Btn(row, "EditButton", "编辑");
+            Btn(row, "DeleteButton", "删除");
+            Btn(row, "XunLianButton", "训练");
+            Btn(row, "JianChaButton", "检查");
+            Btn(row, "AddXunLianButton", "增加训练次数");
+            Btn(row, "OperationHistoryButton", "检查训练记录");
+            Btn(row, "ReportHistoryButton", "报告历史");
+            Btn(row, "ReportPreviewButton", "最新报告");
             Add<PatientItem>(row);
             return row;
         }
@@ -83,7 +83,7 @@ namespace HostScenes
         {
             GameObject row = Go("PersonJiLuItem");
             ReportHistoryItem item = Add<ReportHistoryItem>(row, ("LastUpdateText", Text(row, "LastUpdateText")));
-            AppKit.Btn(row, "PrintButton", "查看", item.Print);
+            Btn(row, "PrintButton", "查看", item.Print);
             return row;
         }
 
@@ -99,23 +99,6 @@ namespace HostScenes
     /// <summary>Small builders shared by the App scene files.</summary>
     public static class AppKit
     {
-        /// <summary>A button with a label, its onClick wired to the calls as a scene's persistent calls.</summary>
-        public static Button Btn(GameObject parent, string name, string label, params UnityEngine.Events.UnityAction[] calls)
-        {
-            Button b = Button(parent, name);
-            Text(b.gameObject, "Text", label);
-            foreach (var call in calls) Engine.AddPersistentListener(b.onClick, call);
-            return b;
-        }
-
-        /// <summary>A button that changes to a state (UIChangeState on it).</summary>
-        public static Button StateBtn(GameObject parent, string name, string label, params string[] states)
-        {
-            Button b = Btn(parent, name, label);
-            foreach (var s in states) Add<UIChangeState>(b.gameObject, ("GameStateName", s));
-            return b;
-        }
-
         /// <summary>A child state object, inactive until entered.</summary>
         public static GameObject State<T>(GameObject parent, string name, bool canReEnter = false) where T : GameState
         {

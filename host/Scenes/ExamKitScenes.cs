@@ -33,29 +33,6 @@ namespace HostScenes
             return go;
         }
 
-        public static Text Label(GameObject parent, string name, string text, float x = 0, float y = 0)
-        {
-            Text t = Text(parent, name, text);
-            t.transform.localPosition = new Vector3(x, y, 0);
-            return t;
-        }
-
-        /// <summary>A button with a Text label; onClick wired as the scene's persistent call.</summary>
-        public static Button Btn(GameObject parent, string name, string label, UnityAction onClick = null)
-        {
-            Button b = Button(parent, name, onClick);
-            Text(b.gameObject, "Text", label);
-            return b;
-        }
-
-        /// <summary>A button that changes to an absolute state path (UIChangeState on it).</summary>
-        public static Button StateBtn(GameObject parent, string name, string label, string state)
-        {
-            Button b = Btn(parent, name, label);
-            Add<UIChangeState>(b.gameObject, ("GameStateName", state));
-            return b;
-        }
-
         /// <summary>An Image at (x, y) of the given size showing the sprite at path.</summary>
         public static Image Picture(GameObject parent, string name, string sprite, float x, float y, float w = 100, float h = 100)
         {

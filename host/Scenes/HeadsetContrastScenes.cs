@@ -34,7 +34,7 @@ namespace HostScenes
             GameObject managerGo = Go("ContrastManager", root);
             Canvas eCanvas = WorldCanvas(managerGo, "ECanves", new Vector3(0, 0, 50), 5.24f, 5.24f);
             Image ring = Img(eCanvas.gameObject, "Ring", 5.24f, 5.24f, Resources.Load<Sprite>("Contrast/Ring"));
-            Text warring = Label(eCanvas.gameObject, "Warring", "", 0, 4);
+            Text warring = SizedLabel(eCanvas.gameObject, "Warring", "", 0, 4);
             GameObject over = Go("Over", eCanvas.gameObject);
             Text(over, "Text", "结束");
             ContrastManager manager = Add<ContrastManager>(managerGo, ("left_camera", eyes[0]), ("right_camera", eyes[1]),
@@ -67,7 +67,7 @@ namespace HostScenes
             Rect(go, 60, 60);
             Toggle toggle = go.AddComponent<Toggle>();
             Image image = Img(go, "Image", 50, 50);
-            Text fangxiang = Label(go, "Fangxiang", "", 0, -35);
+            Text fangxiang = SizedLabel(go, "Fangxiang", "", 0, -35);
             Add<ContrastChildInfo>(go, ("image", image), ("toggle", toggle), ("fangxaing", fangxiang));
             return go;
         }
@@ -77,7 +77,7 @@ namespace HostScenes
             GameObject root = Go("Contrast2");
             Camera[] eyes = EyeCameras(root);
             Canvas cav = WorldCanvas(root, "Canvas", new Vector3(0, 0, 300), 720, 720);
-            Text warring = Label(cav.gameObject, "Warring", "左眼", 0, 340);
+            Text warring = SizedLabel(cav.gameObject, "Warring", "左眼", 0, 340);
             var parents = new GameObject[6];
             for (int i = 0; i < 6; i++)
             {
@@ -100,8 +100,8 @@ namespace HostScenes
             GameObject go = Go("Contrast4Line");
             Rect(go, LineWidth, LineHeight);
             go.AddComponent<BoxCollider>().size = new Vector3(LineWidth, LineHeight, 10);
-            Text min = Label(go, "Min", "", -420, 0);
-            Text five = Label(go, "Five", "", 420, 0);
+            Text min = SizedLabel(go, "Min", "", -420, 0);
+            Text five = SizedLabel(go, "Five", "", 420, 0);
             GameObject content = Go("Content", go);
             content.transform.localPosition = new Vector3(-300, 0, 0);
             Add<CellLayout>(content, ("cell", new Vector2(60, 60)), ("columns", 100));
@@ -132,7 +132,7 @@ namespace HostScenes
             GameObject root = Go("Contrast4");
             Camera[] eyes = EyeCameras(root);
             Canvas cav = WorldCanvas(root, "Canvas", new Vector3(0, 0, 310), 1200, 1600);
-            Text warring = Label(cav.gameObject, "Warring", "左眼", 0, 760);
+            Text warring = SizedLabel(cav.gameObject, "Warring", "左眼", 0, 760);
             Image imgPos = Img(cav.gameObject, "ImgPos", 10, 10);
             imgPos.transform.localPosition = new Vector3(-560, 0, 0);
             GameObject content = Go("Content", cav.gameObject);

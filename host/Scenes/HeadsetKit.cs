@@ -41,7 +41,7 @@ namespace HostScenes
             return i;
         }
 
-        public static Text Label(GameObject parent, string name, string text, float x = 0, float y = 0)
+        public static Text SizedLabel(GameObject parent, string name, string text, float x = 0, float y = 0)
         {
             Text t = Text(parent, name, text);
             Rect(t.gameObject, 200, 30);

@@ -36,7 +36,7 @@ namespace HostScenes
             GameObject root = Go(name);
             Go("Main Camera", root).AddComponent<Camera>();
             Canvas canvas = WorldCanvas(root, "Canvas", new Vector3(0, 0, 10), 800, 600);
-            Text ip = Label(canvas.gameObject, "IP", "", 0, 0);
+            Text ip = SizedLabel(canvas.gameObject, "IP", "", 0, 0);
             Add<DontDestroyMusicClass>(Go("DontDestroy", root), ("IPTex", ip), ("MusicBk", Prefab("MainManager")));
         }
     }

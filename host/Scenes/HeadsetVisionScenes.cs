@@ -87,7 +87,7 @@ namespace HostScenes
             for (int i = 0; i < 2; i++)
             {
                 GameObject side = Go(sides[i], canvas.gameObject);
-                titles[i] = Label(side, "Title", "", 0, 250);
+                titles[i] = SizedLabel(side, "Title", "", 0, 250);
                 GameObject content = Go("Content", side);
                 content.tag = tags[i];
                 content.transform.localPosition = new Vector3(-150, 150, 0);

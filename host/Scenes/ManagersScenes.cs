@@ -31,16 +31,6 @@ namespace HostScenes
             });
         }
 
-        /// <summary>A button with a label Text child, as the scene's buttons have; onClick is wired as
-        /// the scene file's persistent call (so Instantiate points it at the copy).</summary>
-        static Button Btn(GameObject parent, string name, string label, UnityAction onClick = null)
-        {
-            Button b = Button(parent, name);
-            Engine.AddPersistentListener(b.onClick, onClick);
-            if (label != null) Text(b.gameObject, "Text", label);
-            return b;
-        }
-
         static GameObject Panel(GameObject root, string name)
         {
             GameObject p = Go(name, root);

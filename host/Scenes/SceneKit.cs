@@ -95,6 +95,32 @@ namespace HostScenes
             return b;
         }
 
+        /// <summary>A Text child at (x, y).</summary>
+        public static Text Label(GameObject parent, string name, string text, float x = 0, float y = 0)
+        {
+            Text t = Text(parent, name, text);
+            t.transform.localPosition = new Vector3(x, y, 0);
+            return t;
+        }
+
+        /// <summary>A button with a Text label (none when null), its onClick wired to the calls as the
+        /// scene's persistent calls.</summary>
+        public static Button Btn(GameObject parent, string name, string label, params UnityAction[] calls)
+        {
+            Button b = Button(parent, name);
+            if (label != null) Text(b.gameObject, "Text", label);
+            foreach (UnityAction call in calls ?? new UnityAction[0]) Engine.AddPersistentListener(b.onClick, call);
+            return b;
+        }
+
+        /// <summary>A button that changes to the states (UIChangeState on it).</summary>
+        public static Button StateBtn(GameObject parent, string name, string label, params string[] states)
+        {
+            Button b = Btn(parent, name, label);
+            foreach (string s in states) Add<UIChangeState>(b.gameObject, ("GameStateName", s));
+            return b;
+        }
+
         public static InputField Input(GameObject parent, string name)
         {
             GameObject go = Go(name, parent);

@@ -172,28 +172,6 @@ namespace HostScenes
             return go;
         }
 
-        internal static Text Label(GameObject parent, string name, string text, float x, float y)
-        {
-            Text t = Text(parent, name, text);
-            t.transform.localPosition = new Vector3(x, y, 0);
-            return t;
-        }
-
-        internal static Button Btn(GameObject parent, string name, string label, UnityEngine.Events.UnityAction onClick = null)
-        {
-            Button b = Button(parent, name, onClick);
-            Text(b.gameObject, "Text", label);
-            return b;
-        }
-
-        /// <summary>A button that changes to an absolute state path (UIChangeState on it).</summary>
-        static Button StateBtn(GameObject parent, string name, string label, string state)
-        {
-            Button b = Btn(parent, name, label);
-            Add<UIChangeState>(b.gameObject, ("GameStateName", state));
-            return b;
-        }
-
         public static string Level(int i) => "Guan" + (i + 1).ToString("D2");
 
         static void Creator(GameObject group, string name, float x)

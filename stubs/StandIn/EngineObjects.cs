@@ -101,8 +101,7 @@ namespace StandIn
             try
             {
                 foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                        if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+                    if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
                 c = (Component)Activator.CreateInstance(type, true);
                 go.Attach(c);
             }
