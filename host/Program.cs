@@ -16,6 +16,7 @@ namespace HostScenes
         {
             string scene = null;
             HttpManager.LocalIP = "127.0.0.1";
+            HttpManager.ApiUrl = "http://127.0.0.1:3000"; // the replacement backend's default; the address in HttpManager.cs is never called
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--api" && i + 1 < args.Length) HttpManager.ApiUrl = args[++i].TrimEnd('/');

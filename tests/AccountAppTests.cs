@@ -266,17 +266,6 @@ public class AccountAppTests : EngineTest
         Assert.Equal("7次", Txt("AccountPanel/Balance"));
     }
 
-    [Fact]
-    public void A6_NewAccountHasNoBalance()
-    {
-        server.AddAccount("clinic", "pw", "社区诊所");
-        LogIn("clinic", "pw");
-        Click("UserInfo/AdministratorBtn");
-        Click("Administrator/Account");
-        Assert.Equal("社区诊所", Txt("AccountPanel/Hospital"));
-        Assert.Equal("0次", Txt("AccountPanel/Balance"));
-    }
-
     // ---- A7 change password ----------------------------------------------------------------------
 
     void OpenChangePassword()

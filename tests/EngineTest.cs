@@ -31,6 +31,7 @@ public abstract class EngineTest : IDisposable
         Engine.Reset();
         PathPrefix = "";
         HttpManager.LocalIP = "127.0.0.1"; // the headset listens on loopback, as the host starts it
+        HttpManager.ApiUrl = "http://127.0.0.1:3000"; // as the host starts it: never the address in HttpManager.cs
         SceneKit.RegisterAll();
     }
 
