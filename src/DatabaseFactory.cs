@@ -8,7 +8,7 @@ using Sqo;
 /// </summary>
 public class DatabaseFactory : UnitySingleton<DatabaseFactory>
 {
-    public const string DatabaseFolderName = "Database";
+    private const string DatabaseFolderName = "Database";
 
     private static Siaqodb siaqodb;
     private static string siaqodbPath;
@@ -16,7 +16,7 @@ public class DatabaseFactory : UnitySingleton<DatabaseFactory>
     /// <summary>
     /// 数据库文件夹
     /// </summary>
-    public static string DatabasePath
+    private static string DatabasePath
     {
         get
         {

@@ -9,9 +9,6 @@ using UnityEngine;
 /// </summary>
 public class GameState : MonoBehaviour
 {
-    // 进入/离开时是否激活/隐藏本物体
-    public bool ActiveGameObject = true;
-
     public bool IsEnter { get; private set; }
 
     /// <summary>
@@ -201,10 +198,7 @@ public class GameState : MonoBehaviour
         }
 
         IsEnter = true;
-        if (ActiveGameObject)
-        {
-            gameObject.SetActive(true);
-        }
+        gameObject.SetActive(true);
         OnEnter();
         foreach (var action in actions)
         {
@@ -227,10 +221,7 @@ public class GameState : MonoBehaviour
             action.Leave();
         }
         GameStateHelper.NotifyLeave(this);
-        if (ActiveGameObject)
-        {
-            gameObject.SetActive(false);
-        }
+        gameObject.SetActive(false);
     }
 
     protected virtual void OnEnter()

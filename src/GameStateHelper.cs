@@ -76,7 +76,7 @@ public static class GameStateHelper
     /// <summary>
     /// 先查登记表；没有（根物体未激活过、Awake 没跑）就在已加载的场景里找，未激活的也算。
     /// </summary>
-    public static GameState FindRoot(string rootName)
+    static GameState FindRoot(string rootName)
     {
         GameState root;
         if (roots.TryGetValue(rootName, out root) && root != null)

@@ -3,6 +3,5 @@
 /// </summary>
 public enum GameStateType
 {
-    LoginFailed,
-    LoginSuccess
+    LoginFailed
 }

@@ -8,14 +8,9 @@ public static class LoadLevelManager
     public static event Action<string> OnLoadingLevelStart;
     public static event Action<string> OnLoadingLevelClose;
 
-    public static bool IsLoading { get; private set; }
-    public static string LoadingLevelName { get; private set; }
-
     /// <param name="showLoading">是否通知显示加载界面</param>
     public static void DoLoadingLevelStart(string levelName, bool showLoading)
     {
-        IsLoading = true;
-        LoadingLevelName = levelName;
         if (showLoading && OnLoadingLevelStart != null)
         {
             OnLoadingLevelStart(levelName);
@@ -25,8 +20,6 @@ public static class LoadLevelManager
     /// <param name="showLoading">是否通知关闭加载界面</param>
     public static void DoLoadingLevelClose(string levelName, bool showLoading)
     {
-        IsLoading = false;
-        LoadingLevelName = null;
         if (showLoading && OnLoadingLevelClose != null)
         {
             OnLoadingLevelClose(levelName);

@@ -91,8 +91,8 @@ public class PatientOperationDetailsQuery : MonoBehaviour
         {
             return;
         }
-        // 只回收激活的子物体，未激活的已在对象池里
-        foreach (Transform t in transform)
+        // 只回收 Content 下激活的子物体，未激活的已在对象池里
+        foreach (Transform t in Content == null ? transform : Content)
         {
             if (t.gameObject.activeSelf)
             {

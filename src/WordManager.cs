@@ -80,19 +80,6 @@ public class WordManager : UnitySingleton<WordManager>
         return isUse;
     }
 
-    /// <summary>
-    /// 漏掉一个字母：该字母暂停随机几次。
-    /// </summary>
-    public bool MissLetter(string letter)
-    {
-        if (CurrentQuestion == null || string.IsNullOrEmpty(letter))
-        {
-            return false;
-        }
-
-        return CurrentQuestion.MissLetter(letter[0]);
-    }
-
     void UpdateText()
     {
         if (WordText != null)

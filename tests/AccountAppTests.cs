@@ -59,12 +59,10 @@ public class AccountAppTests : EngineTest
 
     static string ThisMonth(int day) { return new DateTime(DateTime.Today.Year, DateTime.Today.Month, day).ToString("yyyy-MM-dd"); }
 
-    Person AddPeople(int n, string prefix = "病人")
+    void AddPeople(int n)
     {
-        Person last = null;
         for (int i = 1; i <= n; i++)
-            last = server.AddPerson(admin, prefix + i, "1380000" + i.ToString("0000"), i % 2 == 0 ? "1" : "2", "1990-01-" + (i % 28 + 1).ToString("00"));
-        return last;
+            server.AddPerson(admin, "病人" + i, "1380000" + i.ToString("0000"), i % 2 == 0 ? "1" : "2", "1990-01-" + (i % 28 + 1).ToString("00"));
     }
 
     // ---- A1 log in -------------------------------------------------------------------------------

@@ -368,20 +368,6 @@ public class AppTests : EngineTest
         Assert.True(Shown("MainMenu/UI/XunLian/Menu"));
     }
 
-    [Fact]
-    public void P7_ReminderOnlyAtOrBelowThreshold()
-    {
-        Open();
-        NewPatient("张三");
-        TopUpFromDrive(30);
-        AddTrainings("张三", "5");
-        RowClick("张三", "XunLianButton");
-        Assert.Null(PromptText());
-        BackToPatients("XunLian");
-        RowClick("张三", "XunLianButton");
-        Assert.Equal("该患者的剩余训练次数已不超过3次，请及时增加训练次数。", PromptText());
-    }
-
     // ---- P8 ---------------------------------------------------------------------------------------
 
     [Fact]

@@ -71,9 +71,9 @@ public abstract class EngineTest : IDisposable
     protected static string RowText(GameObject row, string child) { return row.transform.Find(child).GetComponent<Text>().text; }
 
     /// <summary>Runs frames until done holds (frames may come in on another thread).</summary>
-    protected static void Until(Func<bool> done, double seconds = 10)
+    protected static void Until(Func<bool> done)
     {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        DateTime end = DateTime.UtcNow.AddSeconds(10);
         while (!done())
         {
             Assert.True(DateTime.UtcNow < end, "timed out");

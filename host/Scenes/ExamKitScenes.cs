@@ -4,9 +4,7 @@
 // save action on the last state. Screen-space UI lies at the origin, so a UI object's world x/y is
 // its screen point. The art is missing: sprites and clips are blank placeholders named after their
 // paths.
-using StandIn;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static HostScenes.SceneKit;

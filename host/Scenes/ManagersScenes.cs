@@ -6,7 +6,6 @@
 // objects, components, field values and the Button wiring a scene file holds.
 using StandIn;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static HostScenes.SceneKit;

@@ -25,7 +25,6 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using static HostScenes.SceneKit;
-using static HostScenes.TrainingWordRunnerScenes;
 
 namespace HostScenes
 {

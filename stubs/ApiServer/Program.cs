@@ -24,11 +24,10 @@ namespace ApiServer
             for (int i = 0; i < args.Length; i++)
             {
                 string a = args[i];
-                if ((a == "--data" || a == "--account" || a == "--person" || a == "--check" || a == "--port") && i + 1 < args.Length)
+                if ((a == "--data" || a == "--account" || a == "--person" || a == "--check") && i + 1 < args.Length)
                 {
                     string v = args[++i];
                     if (a == "--data") dataFile = v;
-                    else if (a == "--port") port = int.Parse(v);
                     else items.Add((a.Substring(2), v));
                 }
                 else if (int.TryParse(a, out int p)) port = p;

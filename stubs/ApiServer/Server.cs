@@ -267,22 +267,11 @@ namespace ApiServer
             });
         }
 
-        /// <summary>Checks the fields of add/edit; null when they are good, else the refusal text.</summary>
-        string CheckPersonFields(string name, string phone, string sex, string birthday)
-        {
-            if (Blank(name) || Blank(phone) || Blank(sex) || Blank(birthday)) return "信息不完整";
-            if (!Store.TryParseTime(birthday, out DateTime b) || b.TimeOfDay != TimeSpan.Zero) return "生日格式错误";
-            if (b.Date > DateTime.Today) return "生日不能晚于今天";
-            return null;
-        }
-
         string AddPeople(JsonElement req)
         {
             Account a = Store.FindAccount(Str(req, "userId"));
             if (a == null) return Fail("账户不存在");
             string name = Str(req, "name"), phone = Str(req, "phone"), sex = Str(req, "sex"), birthday = Str(req, "birthDay");
-            string bad = CheckPersonFields(name, phone, sex, birthday);
-            if (bad != null) return Fail(bad);
             if (Store.people.Any(p => p.userId == a.id && p.name == name && p.phone == phone))
                 return Fail("用户已存在");
             Store.AddPerson(a.id, name, phone, sex, birthday);
@@ -297,8 +286,6 @@ namespace ApiServer
             Person person = Store.people.FirstOrDefault(p => p.userId == a.id && p.id == id);
             if (person == null) return Fail("用户不存在");
             string name = Str(req, "name"), phone = Str(req, "phone"), sex = Str(req, "sex"), birthday = Str(req, "birthDay");
-            string bad = CheckPersonFields(name, phone, sex, birthday);
-            if (bad != null) return Fail(bad);
             person.name = name;
             person.phone = phone;
             person.sex = sex;
@@ -314,7 +301,6 @@ namespace ApiServer
             string oldMd5 = (Str(req, "oldPassword") ?? "").ToLowerInvariant();
             string newMd5 = (Str(req, "newPassword") ?? "").ToLowerInvariant();
             if (oldMd5 != a.passwordMd5) return Fail("原密码错误");
-            if (newMd5.Length != 32 || !newMd5.All(Uri.IsHexDigit)) return Fail("新密码格式错误");
             a.passwordMd5 = newMd5;
             Store.Save();
             return Ok("修改成功");
@@ -328,7 +314,7 @@ namespace ApiServer
             if (!Store.TryParseTime(startText, out DateTime start) || !Store.TryParseTime(endText, out DateTime end))
                 return Fail("时间格式错误");
             // "… 24:00:00" is the next midnight and is not part of the range; any other end is.
-            bool endOpen = endText.Trim().EndsWith(" 24:00:00") || endText.Trim().EndsWith(" 24:00");
+            bool endOpen = endText.Trim().EndsWith(" 24:00:00");
             var rows = Store.checks
                 .Where(c => c.userId == a.id && Store.TryParseTime(c.create_time, out DateTime t) && t >= start && (endOpen ? t < end : t <= end))
                 .OrderBy(c => { Store.TryParseTime(c.create_time, out DateTime t); return t; }).ThenBy(c => c.id)

@@ -78,34 +78,10 @@ namespace ApiServer
             return DateTime.Now.ToString(TimeFormat);
         }
 
-        /// <summary>Reads a data file; a missing file gives an empty store that will be written there.
-        /// A hand-written file may give "password" (plain) instead of "passwordMd5".</summary>
+        /// <summary>Reads a data file; a missing file gives an empty store that will be written there.</summary>
         public static Store Load(string file)
         {
-            Store store = new Store();
-            if (File.Exists(file))
-            {
-                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
-                {
-                    JsonElement root = doc.RootElement;
-                    store = root.Deserialize<Store>(FileOptions) ?? new Store();
-                    if (root.TryGetProperty("accounts", out JsonElement accs))
-                    {
-                        int i = 0;
-                        foreach (JsonElement a in accs.EnumerateArray())
-                        {
-                            if (a.TryGetProperty("password", out JsonElement plain) && plain.ValueKind == JsonValueKind.String)
-                                store.accounts[i].passwordMd5 = Md5(plain.GetString());
-                            i++;
-                        }
-                    }
-                }
-                foreach (Account a in store.accounts)
-                {
-                    if (a.id == null) a.id = store.NextAccountId();
-                    if (a.create_time == null) a.create_time = Now();
-                }
-            }
+            Store store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), FileOptions) ?? new Store() : new Store();
             store.DataFile = file;
             return store;
         }
@@ -205,20 +181,20 @@ namespace ApiServer
             }
         }
 
-        /// <summary>"yyyy-MM-dd[ HH:mm[:ss]]"; an hour of 24 means the end of that day (the client
+        /// <summary>"yyyy-MM-dd[ HH:mm:ss]"; 24:00:00 means the end of that day (the client
         /// sends "&lt;end date&gt; 24:00:00").</summary>
         public static bool TryParseTime(string text, out DateTime time)
         {
             time = default;
             if (string.IsNullOrWhiteSpace(text)) return false;
             string[] parts = text.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (!DateTime.TryParseExact(parts[0], new[] { "yyyy-MM-dd", "yyyy-M-d", "yyyy/MM/dd", "yyyy/M/d" },
+            if (!DateTime.TryParseExact(parts[0], "yyyy-MM-dd",
                     System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime date))
                 return false;
             if (parts.Length == 1) { time = date; return true; }
             if (parts.Length > 2) return false;
             string[] hms = parts[1].Split(':');
-            if (hms.Length < 2 || hms.Length > 3) return false;
+            if (hms.Length != 3) return false;
             int[] v = new int[3];
             for (int i = 0; i < hms.Length; i++)
                 if (!int.TryParse(hms[i], out v[i]) || v[i] < 0) return false;

@@ -8,14 +8,11 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    // Unset means DOTween's default ease, OutQuad.
+    // OutQuad is DOTween's default ease.
     public enum Ease
     {
-        Unset,
         Linear,
-        InQuad,
         OutQuad,
-        InOutQuad,
     }
 
     public abstract class Tween
@@ -64,8 +61,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 default: return 1f - (1f - t) * (1f - t);
             }
         }

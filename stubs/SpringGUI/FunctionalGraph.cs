@@ -26,12 +26,12 @@ namespace SpringGUI
 
     public class FunctionalGraph : MaskableGraphic
     {
-        public float XUnit = 40f;
-        public float YUnit = 40f;
-        public Color AxisColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public float AxisThickness = 1f;
+        const float XUnit = 40f;
+        const float YUnit = 40f;
+        static readonly Color AxisColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+        const float AxisThickness = 1f;
         // Distance in pixels between two sampled points of a curve.
-        public float SamplePixels = 2f;
+        const float SamplePixels = 2f;
 
         readonly List<FunctionFormula> formulas = new List<FunctionFormula>();
         readonly List<Segment> segments = new List<Segment>();
@@ -63,8 +63,7 @@ namespace SpringGUI
             Vector2 o = r.center;
             segments.Add(new Segment(new Vector2(r.xMin, o.y), new Vector2(r.xMax, o.y), AxisThickness, AxisColor));
             segments.Add(new Segment(new Vector2(o.x, r.yMin), new Vector2(o.x, r.yMax), AxisThickness, AxisColor));
-            if (XUnit <= 0f || YUnit <= 0f) return;
-            float step = Mathf.Max(0.5f, SamplePixels);
+            float step = SamplePixels;
             foreach (var f in formulas)
             {
                 bool havePrev = false;

@@ -83,7 +83,6 @@ namespace Sqo
             return new SqoQuery<T>(() => Snapshot<T>());
         }
 
-        /// <summary>Writes the store to its file (it is already written after every change).</summary>
         /// <summary>Closes the database; the file already holds every change, so nothing is left to write.</summary>
         public void Close()
         {
