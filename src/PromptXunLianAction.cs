@@ -26,11 +26,11 @@ public class PromptXunLianAction : EnterGameStateAction
             return;
         }
 
-        // Once the limit is hit the flag is cleared so the prompt and state change happen only
-        // once.
+        // Once the limit is hit the action leaves until its state is entered again, so the prompt
+        // and state change happen once a training session.
         if (!PromptManager.Instance.CanXunLian())
         {
-            EnterXunLian = false;
+            Leave();
             PromptManager.Instance.EndXunLian();
             PromptManager.Instance.MaxXunLianPrompt();
             EnterGameState();

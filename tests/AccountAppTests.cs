@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ApiServer;
+using ControllerStandIn;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,6 +18,7 @@ public class AccountAppTests : EngineTest
     const string M = "Managers(Clone)/";
     readonly Server server = new Server();
     readonly Account admin;
+    ControllerLink link;
 
     public AccountAppTests()
     {
@@ -28,6 +30,7 @@ public class AccountAppTests : EngineTest
 
     public override void Dispose()
     {
+        if (link != null) link.Dispose();
         server.Stop();
         base.Dispose();
     }
@@ -381,16 +384,10 @@ public class AccountAppTests : EngineTest
     // ---- A9 examination menu ---------------------------------------------------------------------
 
     [Fact]
-    public void A9_EachOfTheNineButtonsLoadsItsTestScene()
+    public void A9_EachOfTheNineButtonsLoadsItsTestScene_TheControllerDrivesContrast()
     {
         var buttons = new[] { ("Same", "Same"), ("Hess", "1-1YanWei"), ("Blend", "Blend"), ("Stereo", "litishi"),
             ("Contrast", "Contrast"), ("Outline", "Outline"), ("Direction", "KongJian"), ("Exquisite", "JingXi"), ("Colour", "SeJue") };
-        // The test scenes come with the headset and games builders; here each is a marker scene.
-        foreach (var (_, scene) in buttons)
-        {
-            string name = scene;
-            Engine.RegisterScene(scene, () => new GameObject("Loaded " + name));
-        }
         server.AddPerson(admin, "周五", "5", "1", "1990-05-05");
         foreach (var (button, scene) in buttons)
         {
@@ -398,11 +395,27 @@ public class AccountAppTests : EngineTest
             Click(Rows("UserInfo/List").Single().transform.Find("Check").gameObject);
             Assert.Equal("检查", Txt("Title"));
             Assert.Equal("周五", Find("CheckManager").GetComponent<CheckManager>().userInfo.name);
+            Engine.Errors.Clear();
             Click("CheckManager/" + button);
+            Engine.Step(3);
             Assert.Equal(scene, SceneManager.GetActiveScene().name);
-            Assert.NotNull(Engine.FindPath("Loaded " + scene));
             Assert.Null(Engine.FindPath("Managers(Clone)"));
+            Assert.DoesNotContain(Engine.Errors, e => e.Contains("Exception"));
         }
+
+        // the controller connects to the address the login screen shows and drives Contrast
+        LogIn();
+        link = new ControllerLink();
+        link.Connect(Txt("LogIn/IP"), ControllerLink.DefaultPort, TimeSpan.FromSeconds(5));
+        Click(Rows("UserInfo/List").Single().transform.Find("Check").gameObject);
+        Click("CheckManager/Contrast");
+        var cm = UnityEngine.Object.FindObjectOfType<ContrastManager>();
+        link.SendRaw(ControllerLink.ParseLine("SyncPoint 0 3 1", out _));   // left eye, level 3, opening down
+        Until(() => cm.warring.text == "左眼");
+        Engine.Click(Engine.FindPath("Contrast/Answers/Down"));
+        BluethParams answer = null;
+        Until(() => link.TryTake(out answer));
+        Assert.Equal(Command.OK, answer.Type);
     }
 
     // ---- A10 back button and check-record panel --------------------------------------------------

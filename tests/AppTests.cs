@@ -192,6 +192,16 @@ public class AppTests : EngineTest
         Open();
         Assert.Equal(new[] { "张三", "李四" }, Names());
         Assert.Equal("13800000001", RowText(Row("张三"), "PhoneNumberText"));
+
+        // the form's first opening after the restart keeps the stored birthday; a typed one is stored
+        RowClick("张三", "EditButton");
+        Click("App/Patient/Edit/SaveButton");
+        Assert.Equal("2010-06-01", Stored("张三").Birthday);
+        Click("App/Prompt/SaveSuccess/OkButton");
+        RowClick("李四", "EditButton");
+        Type("App/Patient/Edit/BirthdayPicker/Input", "2011-07-02");
+        Click("App/Patient/Edit/SaveButton");
+        Assert.Equal("2011-07-02", Stored("李四").Birthday);
     }
 
     // ---- P3 ---------------------------------------------------------------------------------------
@@ -356,16 +366,20 @@ public class AppTests : EngineTest
         TopUpFromDrive(30);
         AddTrainings("张三", "9");
 
-        RowClick("张三", "XunLianButton");
-        Click("MainMenu/UI/XunLian/Menu/WordRunnerButton");
-        Assert.True(SceneManager.GetSceneByName("WordRunner").isLoaded);
-        Engine.RunSeconds(0.5f);
-        Assert.Null(PromptText());
-        Engine.RunSeconds(2f);
-        Assert.Equal("本次训练已达到最长训练时间，请休息一下。", PromptText());
-        Assert.True(Find("MainMenu/UI/XunLian/None").GetComponent<GameState>().IsEnter);
-        Assert.False(SceneManager.GetSceneByName("WordRunner").isLoaded);
-        Assert.True(Shown("MainMenu/UI/XunLian/Menu"));
+        for (int session = 1; session <= 2; session++)   // each training session of the run has the limit
+        {
+            RowClick("张三", "XunLianButton");
+            Click("MainMenu/UI/XunLian/Menu/WordRunnerButton");
+            Assert.True(SceneManager.GetSceneByName("WordRunner").isLoaded);
+            Engine.RunSeconds(0.5f);
+            Assert.Null(PromptText());
+            Engine.RunSeconds(2f);
+            Assert.Equal("本次训练已达到最长训练时间，请休息一下。", PromptText());
+            Assert.True(Find("MainMenu/UI/XunLian/None").GetComponent<GameState>().IsEnter);
+            Assert.False(SceneManager.GetSceneByName("WordRunner").isLoaded);
+            Assert.True(Shown("MainMenu/UI/XunLian/Menu"));
+            BackToPatients("XunLian");
+        }
     }
 
     // ---- P8 ---------------------------------------------------------------------------------------

@@ -30,6 +30,7 @@ public abstract class EngineTest : IDisposable
         Engine.DataPath = Engine.PersistentDataPath = Path.Combine(Root, "Data");
         Engine.Reset();
         PathPrefix = "";
+        DontDestroyMusicClass.isHave = false; // static: each test is a new start, which places the MainManager prefab again
         HttpManager.LocalIP = "127.0.0.1"; // the headset listens on loopback, as the host starts it
         HttpManager.ApiUrl = "http://127.0.0.1:3000"; // as the host starts it: never the address in HttpManager.cs
         SceneKit.RegisterAll();

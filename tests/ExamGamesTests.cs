@@ -11,8 +11,8 @@ using Xunit;
 /// <summary>
 /// The examination games (JOBS.md P9, H9) as the App runs them: a patient with trainings left
 /// starts an examination, the JianCha menu loads the game beside the App, the game is played through
-/// its own objects, and the patient's latest report shows what it saved. The last test opens
-/// KongJian and 1-1YanWei on the headset through the controller stand-in (port 10000).
+/// its own objects, and the patient's latest report shows what it saved. The last test plays
+/// KongJian, JingXi, SeJue and 1-1YanWei on the headset through the controller stand-in (port 10000).
 /// </summary>
 public class ExamGamesTests : EngineTest
 {
@@ -332,26 +332,38 @@ public class ExamGamesTests : EngineTest
     // ---- on the headset ---------------------------------------------------------------------------
 
     [Fact]
-    public void Headset_TheControllerOpensTheGames_YanWeiPointsAndCommandsGoOverTheLink()
+    public void Headset_TheControllerOpensTheGames_TheyEndWithoutSaving_YanWeiGoesBackToSplash()
     {
-        DontDestroyMusicClass.isHave = false;
         Load("Splash");
         link = new ControllerLink();
         link.Connect(Find("Splash/Canvas/IP").GetComponent<Text>().text, ControllerLink.DefaultPort, TimeSpan.FromSeconds(5));
         BLManager bl = GameObject.Find("MainManager(Clone)").GetComponent<BLManager>();
         Until(() => (bool)HostScenes.SceneKit.Get(bl, "deviceConnected"));
+        Engine.Errors.Clear();
 
+        // the headset keeps no patient records: each game's last state saves nothing
         Send("OpenScene 7");
-        Until(() => Engine.FindPath("/KongJian") != null);
-        Engine.Step(2);
+        Until(() => Shown("/KongJian/Guan/Guan01"));
         Click(Answer("/KongJian/Guan/Guan01", true));
-        Assert.Equal("1", Txt("/KongJian/Score"));
-        Assert.True(Shown("/KongJian/Guan/Guan02"));
+        Click(Answer("/KongJian/Guan/Guan02", false));
+        Assert.True(Shown("/KongJian/Guan/Over"));
+        Send("OpenScene 8");
+        Until(() => Shown("/JingXi/Guan/Guan01"));
+        Click(Answer("/JingXi/Guan/Guan01", false));
+        Assert.True(Shown("/JingXi/Guan/Over"));
+        Send("OpenScene 9");
+        Until(() => Shown("/SeJue/1"));
+        for (int i = 1; i <= 6; i++)
+        {
+            Click("/SeJue/" + i + "/AnswerButton");
+            Click("/SeJue/" + i + "/CheckAnswer/" + (i >= 5 ? "Right" : "Answer1"));
+        }
+        Assert.True(Shown("/SeJue/End"));
 
         Send("OpenScene 2");
         Until(() => Engine.FindPath("/YanWei") != null);
         Engine.Step(2);
-        Assert.Null(Engine.FindPath("/KongJian"));
+        Assert.Null(Engine.FindPath("/SeJue"));
         Click("/YanWei/StartButton");
         foreach (string dot in Outline) Click("/YanWei/Game/Odd/Target/" + dot);
         var first = (BluethParamsSyncPoint)Next(p => p.Type == Command.SyncPoint);
@@ -360,17 +372,15 @@ public class ExamGamesTests : EngineTest
 
         Send("ChangeImage 3");
         Until(() => Find("/YanWei/TargetDepth").transform.localPosition.z == 72);
-        Send("ChangeEye_CL");
-        Until(() => Shown("/YanWei/Game/Odd/End"));
+        Click("/YanWei/ScreenshotButton");
+        Engine.Step(2);
         Click("/YanWei/Game/Odd/End/NextButton");
         Send("NotSee_CL");
         Until(() => Shown("/YanWei/Game/Even/End"));
         Assert.Equal("左眼抑制", UnitySingleton<YanWeiManager>.Instance.EvenResult);
-
-        Send("OpenScene 9");
-        Until(() => Shown("/SeJue/1"));
-        Send("OpenScene 8");
-        Until(() => Shown("/JingXi/Guan/Guan01"));
+        Click("/YanWei/Game/Even/End/NextButton");                            // 完成
+        Until(() => Engine.FindPath("/Splash") != null);
+        Assert.Empty(Exceptions());
     }
 
     void Send(string line)

@@ -366,7 +366,6 @@ public class HeadsetAppTests : EngineTest
     /// <summary>The headset from its start; the controller connects to the address it shows.</summary>
     BLManager StartHeadset()
     {
-        DontDestroyMusicClass.isHave = false;   // static: each run places the prefab again
         Load("Splash");
         string ip = Engine.FindPath("Splash/Canvas/IP").GetComponent<Text>().text;
         Assert.Equal(HttpManager.GetIP(ADDRESSFAM.IPv4), ip);

@@ -1,11 +1,12 @@
 // Parts shared by the examination game scenes (ExamAnswerScenes, ExamSeJueScenes, ExamDuiBiScenes,
 // ExamLiTiScenes, ExamDragScenes, ExamYanWeiScenes): the root that is the game's Controller state,
 // child states, labelled buttons, the countdown (TimerManager with its Text), the SoundManager, the
-// save action on the last state. Screen-space UI lies at the origin, so a UI object's world x/y is
+// save action on the last state (saving only in the App's build of a game). Screen-space UI lies at the origin, so a UI object's world x/y is
 // its screen point. The art is missing: sprites and clips are blank placeholders named after their
 // paths.
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static HostScenes.SceneKit;
 
@@ -62,10 +63,17 @@ namespace HostScenes
 
         public static AudioClip Clip(string path) => Resources.Load<AudioClip>(path);
 
-        /// <summary>The last state saves the game's result: ReportSaveDataAction on the manager's object.</summary>
+        /// <summary>
+        /// Loaded beside the App: the patient database app's build of the game. Otherwise it is the
+        /// headset's build (KongJian, JingXi, SeJue and 1-1YanWei open there), which keeps no patient records.
+        /// </summary>
+        public static bool InApp => SceneManager.GetSceneByName("App").isLoaded;
+
+        /// <summary>The last state saves the game's result: ReportSaveDataAction on the manager's object
+        /// in the App; on the headset the action has no object, so it saves nothing.</summary>
         public static void SaveOnEnter(GameObject state, Component manager)
         {
-            Add<ReportSaveDataAction>(state, ("SaveDataObject", manager.gameObject));
+            Add<ReportSaveDataAction>(state, ("SaveDataObject", InApp ? manager.gameObject : null));
         }
 
         /// <summary>Games that also open alone on the headset (Single loads) bring their own EventSystem.</summary>

@@ -11,7 +11,7 @@
 //                  YanWeiDragOnMouse, the dots R1C1..R5C5 to tap), "CannotSee" (EventTrigger →
 //                  the action's OnClick), End (下一眼 / 完成); Even also clears the right eye's
 //                  drawing (YanWeiCleanTargetAction); Over (ReportSaveDataAction: YanWeiManager
-//                  hands both eyes' results to the report)
+//                  hands both eyes' results to the report; on the headset 完成 goes back to Splash)
 //   PointAndLine (the pooled points TargetPosNN and lines TargetLineNN), Manager (YanWeiManager +
 //   SpawnPool), TargetDepth (the target moved in depth), Capture (CaptureAndSave), EventSystem,
 //   PvrController (the Pico pointer: TelecontrolManager turns a trigger or a mouse click on the
@@ -69,7 +69,9 @@ namespace HostScenes
 
             GameObject game = State<GameStateUnique>(root, "Game");
             Eye(game, "Odd", "右眼：请点出看到的目标轮廓", "右眼抑制", "下一眼", "/YanWei/Game/Even");
-            GameObject even = Eye(game, "Even", "左眼：请点出看到的目标轮廓", "左眼抑制", "完成", "/YanWei/Game/Over");
+            // 完成: the App's build ends in Over, which saves; the headset's goes back to Splash (BackMain)
+            GameObject even = Eye(game, "Even", "左眼：请点出看到的目标轮廓", "左眼抑制", "完成", "/YanWei/Game/Over",
+                InApp ? null : manager.BackMain);
             even.AddComponent<YanWeiCleanTargetAction>();
             GameObject over = State<GameState>(game, "Over");
             Label(over, "Text", "检查结束", 960, 540);
@@ -80,7 +82,7 @@ namespace HostScenes
             pointer.transform.localPosition = new Vector3(960, 540, -1000);
         }
 
-        static GameObject Eye(GameObject game, string name, string prompt, string notSee, string nextLabel, string next)
+        static GameObject Eye(GameObject game, string name, string prompt, string notSee, string nextLabel, string next, UnityAction back = null)
         {
             GameObject eye = State<GameState>(game, name);
             YanWeiSetResultAction action = Add<YanWeiSetResultAction>(eye, ("Type", name), ("Result", notSee),
@@ -106,7 +108,8 @@ namespace HostScenes
 
             GameObject end = State<GameState>(eye, "End");
             Label(end, "Text", name == "Odd" ? "右眼完成" : "左眼完成", 1500, 700);
-            StateBtn(end, "NextButton", nextLabel, next).transform.localPosition = new Vector3(1500, 600, 0);
+            Button nextButton = back != null ? Btn(end, "NextButton", nextLabel, back) : StateBtn(end, "NextButton", nextLabel, next);
+            nextButton.transform.localPosition = new Vector3(1500, 600, 0);
             return eye;
         }
     }

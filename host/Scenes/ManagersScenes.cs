@@ -1,9 +1,12 @@
 // Scene "Managers" of the online account app: what the scene file and the "Managers" prefab would
 // hold. The scene places the prefab (so it is named "Managers(Clone)", which UserInfoUI looks up)
-// beside an EventSystem. The prefab: MainManager, AccountInfo and ManagerLog on its root, the nine
-// panels named after PanelType (LogIn active, the others inactive), the Dialog, the DataManager with
-// its month calendar, and the row prefabs of UserInfoUI and NumberUI. No program logic here: only
-// objects, components, field values and the Button wiring a scene file holds.
+// beside an EventSystem, and places the headset's "MainManager" prefab as Splash does
+// (DontDestroyMusicClass, showing the headset's address on the login screen), so the test scenes
+// that the check menu loads find their remote link. The prefab: MainManager, AccountInfo and
+// ManagerLog on its root, the nine panels named after PanelType (LogIn active, the others
+// inactive), the Dialog, the DataManager with its month calendar, and the row prefabs of
+// UserInfoUI and NumberUI. No program logic here: only objects, components, field values and the
+// Button wiring a scene file holds.
 using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -26,7 +29,9 @@ namespace HostScenes
             Engine.RegisterScene("Managers", () =>
             {
                 Add<EventSystem>(Go("EventSystem"));
-                Object.Instantiate(Resources.Load<GameObject>(PrefabPath));
+                GameObject managers = Object.Instantiate(Resources.Load<GameObject>(PrefabPath));
+                Add<DontDestroyMusicClass>(Go("DontDestroy"), ("IPTex", managers.transform.Find("LogIn/IP").GetComponent<Text>()),
+                    ("MusicBk", HeadsetKit.Prefab("MainManager")));
             });
         }
 
@@ -52,6 +57,7 @@ namespace HostScenes
             Text(remember.gameObject, "Label", "记住密码");
             Button logInBtn = Btn(logIn, "LogInBtn", "登录");
             Button exitBtn = Btn(logIn, "ExitBtn", "退出");
+            Text(logIn, "IP");
 
             // UserInfo: the patient list
             GameObject userInfo = Panel(root, nameof(PanelType.UserInfo));

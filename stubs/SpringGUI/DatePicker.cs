@@ -1,7 +1,8 @@
 // Stands in for SpringGUI's DatePicker (namespace SpringGUI, a uGUI date picker widget): holds the
-// picked date as DateTime, today (midnight) until a date is picked, and shows it in DateText. The
-// date is picked by typing it into DateInput ("yyyy-MM-dd", optionally with a time "HH:mm"); text
-// that is not a date is refused and the shown value stays.
+// picked date as DateTime, today (midnight) until a date is picked, and shows it in DateText; a
+// date that its form already put in DateText stays shown until one is picked. The date is picked by
+// typing it into DateInput ("yyyy-MM-dd", optionally with a time "HH:mm"); text that is not a date
+// is refused and the shown value stays.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -19,11 +20,7 @@ namespace SpringGUI
 
         public DateTime DateTime
         {
-            get
-            {
-                if (!hasValue) DateTime = DateTime.Today;
-                return value;
-            }
+            get { return hasValue ? value : DateTime.Today; }
             set
             {
                 this.value = value;
@@ -34,7 +31,7 @@ namespace SpringGUI
 
         void Awake()
         {
-            if (!hasValue) DateTime = DateTime.Today;
+            if (!hasValue && (DateText == null || DateText.text == "")) DateTime = DateTime.Today;
             if (DateInput != null) DateInput.onEndEdit.AddListener(Pick);
         }
 
@@ -45,7 +42,7 @@ namespace SpringGUI
             {
                 DateTime = picked;
             }
-            else
+            else if (hasValue)
             {
                 Show();
             }
