@@ -20,14 +20,14 @@ public class CheckManager : MonoBehaviour
 
     private void Start()
     {
-        sameBtn.onClick.AddListener(() => SceneManager.LoadScene("Same"));
+        sameBtn.onClick.AddListener(SameBtn);
         hessBtn.onClick.AddListener(HessBtn);
-        blendBtn.onClick.AddListener(() => SceneManager.LoadScene("Blend"));
-        stereoBtn.onClick.AddListener(() => SceneManager.LoadScene("litishi"));
-        contrastBtn.onClick.AddListener(() => SceneManager.LoadScene("Contrast"));
-        outlineBtn.onClick.AddListener(() => SceneManager.LoadScene("Outline"));
-        directionBtn.onClick.AddListener(() => SceneManager.LoadScene("KongJian"));
-        exquisiteBtn.onClick.AddListener(() => SceneManager.LoadScene("JingXi"));
+        blendBtn.onClick.AddListener(BlendBtn);
+        stereoBtn.onClick.AddListener(StereoBtn);
+        contrastBtn.onClick.AddListener(ContrastBtn);
+        outlineBtn.onClick.AddListener(OutlineBtn);
+        directionBtn.onClick.AddListener(DirectionBtn);
+        exquisiteBtn.onClick.AddListener(ExquisiteBtn);
         colourBtn.onClick.AddListener(ColourBtn);
     }
 
@@ -55,6 +55,41 @@ public class CheckManager : MonoBehaviour
     public void HessBtn()
     {
         SceneManager.LoadScene("1-1YanWei");
+    }
+
+    public void SameBtn()
+    {
+        SceneManager.LoadScene("Same");
+    }
+
+    public void BlendBtn()
+    {
+        SceneManager.LoadScene("Blend");
+    }
+
+    public void StereoBtn()
+    {
+        SceneManager.LoadScene("litishi");
+    }
+
+    public void ContrastBtn()
+    {
+        SceneManager.LoadScene("Contrast");
+    }
+
+    public void OutlineBtn()
+    {
+        SceneManager.LoadScene("Outline");
+    }
+
+    public void DirectionBtn()
+    {
+        SceneManager.LoadScene("KongJian");
+    }
+
+    public void ExquisiteBtn()
+    {
+        SceneManager.LoadScene("JingXi");
     }
 
 }

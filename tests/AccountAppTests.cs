@@ -398,7 +398,7 @@ public class AccountAppTests : EngineTest
             Engine.Errors.Clear();
             Click("CheckManager/" + button);
             Engine.Step(3);
-            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.True(SceneManager.GetSceneByName(scene).isLoaded);
             Assert.Null(Engine.FindPath("Managers(Clone)"));
             Assert.DoesNotContain(Engine.Errors, e => e.Contains("Exception"));
         }

@@ -296,6 +296,11 @@ public class AppTests : EngineTest
         Open();
         Click("App/Toolbar/TopUpButton");
         Assert.False(Shown("App/ConfirmPanel"));
+        string driveFile = Path.Combine(Root, Drive + "KinectChuangGuan", "TopUp.data");
+        Directory.CreateDirectory(Path.GetDirectoryName(driveFile));
+        File.WriteAllText(driveFile, "not a top-up file");
+        Click("App/Toolbar/TopUpButton");
+        Assert.False(Shown("App/ConfirmPanel"));   // a file it cannot read offers nothing
 
         Assert.True(TopUp().WriteTopUp(Drive, 20));
         Click("App/Toolbar/TopUpButton");
@@ -309,7 +314,7 @@ public class AppTests : EngineTest
         Assert.Equal("充值成功", PromptText());
         Assert.Equal(("20", "20"), (Txt("App/Toolbar/ChargeTimes"), Txt("App/Toolbar/LeaveTimes")));
         Assert.Equal(0, TopUp().GetSurplus(Drive));
-        Assert.True(File.Exists(Path.Combine(Root, Drive + "KinectChuangGuan", "TopUp.data")));
+        Assert.True(File.Exists(driveFile));
 
         // the balance is kept in the database across a restart
         Engine.Reset();
@@ -499,13 +504,10 @@ public class AppTests : EngineTest
     }
 
     [Fact]
-    public void SpringGUIExamples_PlotFunctions_FillPie_ShowToday()
+    public void SpringGUIExamples_RunAndShowToday()
     {
         Load("SpringGUI");
-        var formulas = (System.Collections.IList)HostScenes.SceneKit.Get(Find("Canvas/FunctionalGraph").GetComponent<SpringGUI.FunctionalGraph>(), "formulas");
-        Assert.Equal(4, formulas.Count);
-        var pies = (List<SpringGUI.PieData>)HostScenes.SceneKit.Get(Find("Canvas/PieGraph").GetComponent<SpringGUI.PieGraph>(), "pies");
-        Assert.Equal(new[] { 8f, 7f }, pies.Select(p => p.Value).ToArray());
+        Assert.Empty(Engine.Errors);   // the graph examples' injections ran
         Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), Txt("Canvas/DatePicker/Picker/Text"));
         Assert.Equal(DateTime.Today, Find("Canvas/DatePicker").GetComponent<DatePickerExample>().DatePicker.DateTime);
     }

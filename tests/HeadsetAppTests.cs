@@ -122,7 +122,7 @@ public class HeadsetAppTests : EngineTest
         Send("SyncPoint 0 3 1");   // left eye, level 3 (0.3), ring opening down
         Until(() => cm.warring.text == "左眼");
         Assert.Equal(0.5f - 0.3f * 0.5f, cm.image.color.r, 3);
-        Assert.Equal(0, Mathf.DeltaAngle(cm.image.transform.localEulerAngles.z, -90), 1);
+        Assert.Equal(270, cm.image.transform.localEulerAngles.z, 1);   // -90
         Assert.Equal(LayerMask.NameToLayer("left"), cm.image.gameObject.layer);
         Assert.Equal(0f, cm.right_camera.backgroundColor.r);
         Assert.Equal(0.5f, cm.left_camera.backgroundColor.r);
@@ -208,7 +208,7 @@ public class HeadsetAppTests : EngineTest
         {
             Transform symbol = first.content.GetChild(i);
             Assert.Equal(size, symbol.GetComponent<RectTransform>().sizeDelta.x, 2);
-            Assert.Equal(0, Mathf.DeltaAngle(symbol.localEulerAngles.z, angle[UnityEngine.Random.Range(0, 4)]), 1);
+            Assert.Equal((angle[UnityEngine.Random.Range(0, 4)] + 360) % 360, symbol.localEulerAngles.z, 1);
         }
 
         // The patient aims at row 4 and pulls the trigger: the row is sent and shown alone.
@@ -228,13 +228,14 @@ public class HeadsetAppTests : EngineTest
         Engine.RunSeconds(3.5f);
         Texture2D e = drawE.mage.sprite.texture;
         int w = Screen.width, h = Screen.height, cx = w / 2, cy = h / 2;
-        Func<int, int, float> at = (x, row) => e.GetPixel(x, h - 1 - row).r;
-        Assert.Equal(0f, at(cx + 9, cy));          // top stroke, 5·2 px long
-        Assert.Equal(1f, at(cx + 10, cy));
-        Assert.Equal(0f, at(cx + 1, cy + 3));      // spine in the gap band
-        Assert.Equal(1f, at(cx + 2, cy + 3));
-        Assert.Equal(0f, at(cx + 9, cy + 4));      // middle stroke
-        Assert.Equal(1f, at(cx + 5, cy + 10));     // below the E
+        Color32[] pixels = e.GetPixels32();
+        Func<int, int, int> at = (x, row) => pixels[(h - 1 - row) * e.width + x].r;
+        Assert.Equal(0, at(cx + 9, cy));           // top stroke, 5·2 px long
+        Assert.Equal(255, at(cx + 10, cy));
+        Assert.Equal(0, at(cx + 1, cy + 3));       // spine in the gap band
+        Assert.Equal(255, at(cx + 2, cy + 3));
+        Assert.Equal(0, at(cx + 9, cy + 4));       // middle stroke
+        Assert.Equal(255, at(cx + 5, cy + 10));    // below the E
     }
 
     [Fact]
@@ -387,7 +388,7 @@ public class HeadsetAppTests : EngineTest
     void Open(int id, string scene)
     {
         Send("OpenScene " + id);
-        Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene);
+        Until(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName(scene).isLoaded);
         Engine.Step(3);
     }
 

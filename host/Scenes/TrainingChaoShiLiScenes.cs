@@ -14,8 +14,8 @@
 // Windows (prefabs):
 //   Win_MainMenu   Game1Button / Game2Button (SelectGame(1|2)); Stereo: ToggleGroup +
 //                  Puzzle3DToggleGroup with FenKaiToggle (on) and FuChouToggle
-//   Win_GameMenu   (the kit's) Title, Images/ImageItem (template: Image + UIImageItem, its Button
-//                  calls SelectImage), Levels: PuzzleLevelManager with Level1/2/3 (2×2, 3×3, 4×4
+//   Win_GameMenu   Title, Images/ImageItem (template: Image, Button and UIImageItem, copied by
+//                  Win_GameMenu once a picture), Levels: PuzzleLevelManager with Level1/2/3 (2×2, 3×3, 4×4
 //                  PuzzleLevelItem toggles), BackButton (BackMainMenu)
 //   Win_Board      Win_Board + the kit's Board (Picture, Pieces), BackButton (BackGameMenu),
 //                  FinishButton (PuzzleSolvedStandIn: the kit's board opens Win_GameOver when the
@@ -114,9 +114,8 @@ namespace HostScenes
             GameObject images = Go("Images", win);
             GameObject item = Go("ImageItem", images);
             Image image = item.AddComponent<Image>();
-            Button button = item.AddComponent<Button>();
-            UIImageItem imageItem = Add<UIImageItem>(item, ("image", image));
-            Engine.AddPersistentListener(button.onClick, (UnityEngine.Events.UnityAction)imageItem.SelectImage);
+            item.AddComponent<Button>();
+            Add<UIImageItem>(item, ("image", image));
             item.SetActive(false);
             Add<Win_GameMenu>(win, ("Title", title), ("ImageList", images.transform), ("ImageItem", item));
 

@@ -46,18 +46,12 @@ namespace OpenCVForUnity
         /// <summary>Reallocates (zeroed) unless the Mat already has this size and type, like OpenCV's create.</summary>
         internal void create(int rows, int cols, int type)
         {
-            if (rows < 0 || cols < 0)
-                throw new ArgumentException("Mat size must not be negative");
-            int depth = CvType.depth(type);
-            int channels = CvType.channels(type);
-            if ((depth != CvType.CV_8U && depth != CvType.CV_32F) || channels < 1 || channels > 4)
-                throw new ArgumentException("Unsupported Mat type " + type);
             if (data != null && rows == _rows && cols == _cols && type == _type)
                 return;
             _rows = rows;
             _cols = cols;
             _type = type;
-            data = new float[rows * cols * channels];
+            data = new float[rows * cols * CvType.channels(type)];
         }
 
         internal float get(int row, int col, int channel)
@@ -75,8 +69,6 @@ namespace OpenCVForUnity
         {
             if (depth != CvType.CV_8U)
                 return (float)value;
-            if (double.IsNaN(value))
-                return 0;
             double r = Math.Round(value, MidpointRounding.ToEven);
             return r < 0 ? 0 : r > 255 ? 255 : (float)r;
         }

@@ -1,10 +1,12 @@
 // Stands in for the jigsaw-puzzle kit's UIRoot and WindowName (global namespace): the window
 // manager. A UIRoot component sits on the puzzle's canvas. Windows are prefabs loaded by name from
 // Resources/Windows/<WindowName>, instantiated under the UIRoot and named after the window.
-// Load replaces an open window of the same name; Close and CloseAll destroy windows. The UIRoot
-// opens Win_MainMenu when it starts with no window open, and does the kit's side of the events:
-// GameSelect records the game type in Game.gameID; GameSelectImage records the picture in
-// Game.image / Game.index, closes the open windows, opens Win_Board and sends BoardStartGame.
+// Load replaces an open window of the same name and hands its arguments to the window's
+// Open(object[]); Close and CloseAll destroy windows. The UIRoot opens Win_MainMenu when it starts
+// with no window open, and does the kit's side of the events: GameSelect records the game type in
+// Game.gameID and closes the open windows (the game's handler then opens Win_GameMenu);
+// GameSelectImage records the picture in Game.image / Game.index, closes the open windows, opens
+// Win_Board and sends BoardStartGame.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,6 +47,7 @@ public class UIRoot : MonoBehaviour
     void OnGameSelect(object[] args)
     {
         if (args != null && args.Length > 0 && args[0] is int) Game.gameID = (int)args[0];
+        CloseAll();
     }
 
     void OnGameSelectImage(object[] args)
@@ -84,8 +87,7 @@ public class UIRoot : MonoBehaviour
         go.name = name.ToString();
         windows.Add(go);
         go.SetActive(true);
-        var menu = go.GetComponent<Win_GameMenu>();
-        if (menu != null) menu.Open(args);
+        if (args != null) go.SendMessage("Open", args, SendMessageOptions.DontRequireReceiver);
         return go;
     }
 
@@ -112,14 +114,5 @@ public class UIRoot : MonoBehaviour
             if (w != null) Destroy(w);
         }
         windows.Clear();
-    }
-
-    // Closes every open window but the one given.
-    internal static void CloseOthers(GameObject keep)
-    {
-        foreach (var w in windows.ToArray())
-        {
-            if (w != keep) Close(w);
-        }
     }
 }

@@ -49,9 +49,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Texture mainTexture;
-        public Material(Shader shader) { this.shader = shader; m_Name = shader?.name ?? ""; }
+        public Material(Shader shader) { m_Name = shader?.name ?? ""; }
     }
 
     public class Renderer : Component

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> persistent = new List<Delegate>();
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
-        public int GetPersistentEventCount() => persistent.Count;
 
         internal void Add(Delegate d) { if (d != null) runtime.Add(d); }
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Texture2D and UnityEngine.TextureFormat (Unity engine): real pixels in
-// memory (GetPixel/SetPixel, GetPixels32/SetPixels32, ReadPixels from the active RenderTexture or the
+// memory (SetPixel, GetPixels32/SetPixels32, ReadPixels from the active RenderTexture or the
 // blank screen), LoadImage through StbImageSharp and EncodeToPNG through StbImageWriteSharp.
 using System;
 using System.IO;
@@ -40,21 +40,10 @@ namespace UnityEngine
             rgba[i + 3] = format == TextureFormat.RGB24 ? (byte)255 : ToByte(c.a);
         }
 
-        Color At(int i)
-        {
-            return new Color(rgba[i] / 255f, rgba[i + 1] / 255f, rgba[i + 2] / 255f, rgba[i + 3] / 255f);
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (pixelWidth == 0 || pixelHeight == 0) return;
             Put(Index(x, y), color);
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (pixelWidth == 0 || pixelHeight == 0) return new Color(0f, 0f, 0f, 0f);
-            return At(Index(x, y));
         }
 
         public Color32[] GetPixels32()

@@ -26,7 +26,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static int sceneCount => Engine.LoadedScenes.Count;
-        public static Scene GetActiveScene() => new Scene(Engine.ActiveSceneData());
         public static Scene GetSceneAt(int index) => new Scene(Engine.LoadedScenes[index]);
         public static Scene GetSceneByName(string name) => new Scene(Engine.LoadedScenes.FirstOrDefault(s => s.name == name));
 
