@@ -1,9 +1,9 @@
 // Parts shared by the examination game scenes (ExamAnswerScenes, ExamSeJueScenes, ExamDuiBiScenes,
 // ExamLiTiScenes, ExamDragScenes, ExamYanWeiScenes): the root that is the game's Controller state,
 // child states, labelled buttons, the countdown (TimerManager with its Text), the SoundManager, the
-// save action on the last state (saving only in the App's build of a game). Screen-space UI lies at the origin, so a UI object's world x/y is
-// its screen point. The art is missing: sprites and clips are blank placeholders named after their
-// paths.
+// save action on the last state (saving only in the App's build of a game). Screen-space UI lies at
+// the origin, so a UI object's world x/y is its screen point. The art is missing: sprites and clips
+// are blank placeholders named after their paths.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -65,7 +65,8 @@ namespace HostScenes
 
         /// <summary>
         /// Loaded beside the App: the patient database app's build of the game. Otherwise it is the
-        /// headset's build (KongJian, JingXi, SeJue and 1-1YanWei open there), which keeps no patient records.
+        /// headset's build (KongJian, JingXi, SeJue and 1-1YanWei open there), which keeps no patient
+        /// records.
         /// </summary>
         public static bool InApp => SceneManager.GetSceneByName("App").isLoaded;
 
