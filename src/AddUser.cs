@@ -185,6 +185,7 @@ public class AddUser : MonoBehaviour
                 dialog.CreateDialog((string)data["msg"]).Show();
             }
         }
+        webRequest.Dispose();
     }
 
     IEnumerator PostAddUserInfo()
@@ -239,6 +240,7 @@ public class AddUser : MonoBehaviour
                 dialog.CreateDialog((string)data["msg"]).Show();
             }
         }
+        webRequest.Dispose();
     }
     #endregion
 

@@ -46,9 +46,10 @@ public class AnimalIntroduce : MonoBehaviour
 
         Vector3 position = Camera.main.WorldToScreenPoint(target.position);
         Vector2 localPoint;
-        // A null camera is passed, which fits a screen-space overlay canvas; the position is left
-        // unchanged when the point falls outside the rectangle.
-        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, position, null, out localPoint))
+        // The point is taken into the parent's space, where anchoredPosition lies. A null camera is
+        // passed, which fits a screen-space overlay canvas; the position is left unchanged when the
+        // point falls outside the parent's rectangle.
+        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform.parent as RectTransform, position, null, out localPoint))
         {
             rectTransform.anchoredPosition = localPoint;
         }

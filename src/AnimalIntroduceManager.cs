@@ -14,6 +14,8 @@ public class AnimalIntroduceManager : UnitySingleton<AnimalIntroduceManager>
 
     public void AnimalIntroduce(Transform target)
     {
+        // An earlier picture's wait is dropped, so it cannot hide the new picture early.
+        StopAllCoroutines();
         StartCoroutine(ShowIntroduce(target.name));
     }
 
@@ -23,8 +25,6 @@ public class AnimalIntroduceManager : UnitySingleton<AnimalIntroduceManager>
         // asset names must match object names.
         TargetImage.sprite = Resources.Load<Sprite>(AnimalIntroduceSpritePath + animal);
         TargetImage.gameObject.SetActive(true);
-        // Overlapping calls each hide the image when their own wait ends, which can cut a newer
-        // picture short.
         yield return new WaitForSeconds(IntroduceShowTime);
         TargetImage.gameObject.SetActive(false);
     }

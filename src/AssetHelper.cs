@@ -9,7 +9,7 @@ public class AssetHelper : UnitySingleton<AssetHelper>
     /// </summary>
     public static AssetBundleCreateRequest CreateAssetFromMemory(string filePath)
     {
-        FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite);
+        FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
         byte[] assetDataBytes = new byte[fileStream.Length];
         fileStream.Read(assetDataBytes, 0, assetDataBytes.Length);
         fileStream.Close();

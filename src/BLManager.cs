@@ -94,7 +94,7 @@ public class BLManager : MonoBehaviour
     private float sendCmdTimer;
     void Update()
     {
-
+        time = Time.time;
         if (Time.time - sendCmdTimer > 0.125f && deviceConnected)
         {
             sendCmdTimer = Time.time;
@@ -131,7 +131,7 @@ public class BLManager : MonoBehaviour
                 AndroidJavaObject packageName = currentActivity.Call<AndroidJavaObject>("getPackageName");
                 AndroidJavaObject intent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
                 intent.Call<AndroidJavaObject>("addFlags", 0x04000000);
-                currentActivity.Call<AndroidJavaObject>("startActivity", intent);
+                currentActivity.Call("startActivity", intent);
             }
         }
     }
@@ -163,9 +163,9 @@ public class BLManager : MonoBehaviour
                 using (AndroidJavaClass jc = new AndroidJavaClass("android.app.AlarmManager"))
                 {
                     jclass = currentActivity.Call<AndroidJavaClass>("getSystemService", Context_ALARM_SERVICE);
-                    jclass.Call<AndroidJavaObject>("set", RESTART_APP_TIME, triggerTime, pendingIntent);
+                    jclass.Call("set", RESTART_APP_TIME, triggerTime, pendingIntent);
                     AndroidJavaClass aliveJC = new AndroidJavaClass("android.os.Process");
-                    aliveJC.CallStatic<AndroidJavaObject>("killProcess", aliveJC.CallStatic<AndroidJavaObject>("myPid"));
+                    aliveJC.CallStatic("killProcess", aliveJC.CallStatic<int>("myPid"));
                 }
             }
         }
@@ -192,7 +192,7 @@ public class BLManager : MonoBehaviour
         if(msg != null)
         {
             if(msg.Type == Command.Heart)
-                lastHeartRecTime = Time.time;
+                lastHeartRecTime = time;
         }
         MessageHandler.Instance.PushData(bytes);
     }
@@ -243,7 +243,7 @@ public class BLManager : MonoBehaviour
         }
         catch (Exception e)
         {
-            Console.WriteLine(e.Message);
+            Debug.LogError(e.Message);
         }
     }
 
@@ -257,6 +257,7 @@ public class BLManager : MonoBehaviour
             try
             {
                 Socket clientSocket = _server.Accept();
+                lock (_clientList)
                 if (_clientList.Count < 1)
                 {
                     _clientList.Add(clientSocket);
@@ -265,6 +266,10 @@ public class BLManager : MonoBehaviour
                     Debug.Log("Connent...." + iPEndPoint.Address.ToString() + iPEndPoint.Port);
                     Thread thread = new Thread(AcceptMsg);
                     thread.Start(clientSocket);
+                }
+                else
+                {
+                    clientSocket.Close();
                 }
             }
             catch (Exception e)
@@ -295,7 +300,7 @@ public class BLManager : MonoBehaviour
                 }
                 else
                 {
-                    _clientList.Remove(clientSocket);
+                    lock (_clientList) _clientList.Remove(clientSocket);
                     break;
                 }
             }
@@ -303,8 +308,11 @@ public class BLManager : MonoBehaviour
         catch (SocketException e)
         {
             Console.WriteLine(e.Message);
-            _clientList.Remove(clientSocket);
+            lock (_clientList) _clientList.Remove(clientSocket);
         }
+        clientSocket.Close();
+        deviceConnected = false;
+        m_TimeStamp = 0d;
     }
 
     /// <summary>
@@ -324,6 +332,7 @@ public class BLManager : MonoBehaviour
 
     public void SendAll(byte[] strBytes)
     {
+        lock (_clientList)
         for (int i = 0; i < _clientList.Count; i++)
         {
             Send(strBytes, _clientList[i]);
@@ -334,17 +343,20 @@ public class BLManager : MonoBehaviour
     /// </summary>
     public void Close()
     {
-        if (_clientList.Count > 0)
+        lock (_clientList)
         {
-            for (int i = 0; i < _clientList.Count; i++)
+            if (_clientList.Count > 0)
             {
-                _clientList[i].Close();
+                for (int i = 0; i < _clientList.Count; i++)
+                {
+                    _clientList[i].Close();
+                }
             }
+            _clientList.Clear();
         }
-        _clientList.Clear();
         deviceStart = false;
         _server.Close();
-        _acceptClientConnectThread.Join();
+        _acceptClientConnectThread?.Join();
         MessageHandler.Instance.OnMsg -= BLManagerActive;
         deviceConnected = false;
         Debug.Log("已关闭：Server");

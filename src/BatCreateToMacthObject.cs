@@ -18,19 +18,18 @@ public class BatCreateToMacthObject : MonoBehaviour
     IEnumerator BatCreate(Transform currentTransform)
     {
         Debug.Log("BatCreate:"+ currentTransform.name);
-        // A name containing the substring gets a prefab instance as its child.
-        if (currentTransform.name.IndexOf(MacthObjectSubstring) != -1)
-        {
-            // Create runs up to its first yield at once, so the new child is already attached when
-            // the children loop below walks it.
-            StartCoroutine(Create(currentTransform));
-        }
-
         // Each child starts its own coroutine, which covers the whole hierarchy under this object.
         foreach (var item in currentTransform)
         {
             Transform pointer = item as Transform;
             StartCoroutine(BatCreate(pointer));
+        }
+
+        // A name containing the substring gets a prefab instance as its child. Create runs up to its
+        // first yield at once, so the children are walked first and the new child is not walked.
+        if (currentTransform.name.IndexOf(MacthObjectSubstring) != -1)
+        {
+            StartCoroutine(Create(currentTransform));
         }
 
         yield return null;

@@ -100,5 +100,6 @@ public class ChangePassword : MonoBehaviour
             }
 
         }
+        webRequest.Dispose();
     }
 }

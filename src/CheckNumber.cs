@@ -231,6 +231,7 @@ public class CheckNumber : MonoBehaviour
 
         }
 
+        webRequest.Dispose();
     }
 
     /// <summary>

@@ -31,6 +31,9 @@ public class Contrast2Manager : MonoBehaviour
         // The test starts with the left camera showing and the right camera hidden.
         SetCamera(leftCamera.GetComponent<Camera>(), true);
         SetCamera(rightCamera.GetComponent<Camera>(), false);
+    }
+    private void OnEnable()
+    {
         MessageHandler.Instance.OnMsg += Contrast2Active;
     }
     private void OnDisable()
@@ -39,10 +42,12 @@ public class Contrast2Manager : MonoBehaviour
     }
     /// <summary>
     /// x is the column and y the row in tempObjDict; z of 1 turns the toggle on, and any other
-    /// value turns it off. The chart must already be built.
+    /// value turns it off. The chart must already be built; a symbol destroyed while the chart is
+    /// rebuilt is skipped.
     /// </summary>
     public void SetToggle(Vector3 vector3)
     {
+        if (tempObjDict[(int)vector3.x][(int)vector3.y] == null) return;
         if (vector3.z == 1)
         {
             tempObjDict[(int)vector3.x][(int)vector3.y].GetComponent<Toggle>().isOn = true;
@@ -168,6 +173,8 @@ public class Contrast2Manager : MonoBehaviour
 
     public void CreateImage(List<int[]> rands)
     {
+        // A rebuild still waiting is dropped, so only the newest chart is made.
+        StopAllCoroutines();
         StartCoroutine(CreateImageIE(rands));
     }
 

@@ -88,6 +88,9 @@ public class Contrast4Manager : MonoBehaviour
         // The left eye starts visible. The right camera clears depth only and culls everything.
         SetCamera(leftCamera.GetComponent<Camera>(), true);
         SetCamera(rightCamera.GetComponent<Camera>(), false);
+    }
+    private void OnEnable()
+    {
         MessageHandler.Instance.OnMsg += Contrast4Active;
     }
     private void OnDisable()

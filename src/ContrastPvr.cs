@@ -27,6 +27,7 @@ public class ContrastPvr : MonoBehaviour
     {
         KeyEventTest();
         SlideTest();
+        ray.origin = transform.position;
         ray.direction = direction.position - transform.position;
         RayCastOfGameObject();
     }

@@ -19,8 +19,6 @@ public class Contrast_Pvr_Control : MonoBehaviour
     {
         Instance = this;
         ray = new Ray();
-        // The origin is set only here. Later frames update only the direction, so moving this
-        // object does not move the ray's start.
         ray.origin = transform.position;
     }
 
@@ -29,6 +27,7 @@ public class Contrast_Pvr_Control : MonoBehaviour
     {
         KeyEventTest();
         SlideTest();
+        ray.origin = transform.position;
         ray.direction = direction.position - transform.position;
         RayCastOfGameObject();
     }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class DontDestroyMusicClass : MonoBehaviour {
 
-    public static DontDestroyMusicClass Instance = new DontDestroyMusicClass();
+    public static DontDestroyMusicClass Instance;
     string _ip;
 
     public Text IPTex;
@@ -32,7 +32,7 @@ public class DontDestroyMusicClass : MonoBehaviour {
         {
             clone = GameObject.Instantiate(MusicBk, transform.position, transform.rotation);
             isHave = true;
+            DontDestroyOnLoad (clone);
         }
-        DontDestroyOnLoad (clone);
     }
 }

@@ -24,12 +24,15 @@ public class DrawE : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        MessageHandler.Instance.OnMsg += Contrast4Active;
         Screenwidth = Screen.width;
         Screenheight = Screen.height;
         Debug.Log("Screenwidth:" + Screenwidth + " Screenheight:" + Screenheight);
         inputCount.text = "1";
         StartCoroutine(GetDataIE());
+    }
+    private void OnEnable()
+    {
+        MessageHandler.Instance.OnMsg += Contrast4Active;
     }
     private void OnDisable()
     {
@@ -59,10 +62,10 @@ public class DrawE : MonoBehaviour
     }
     public List<Vector4> GetData()
     {
-        // A zero or negative value leaves the previous count in place.
-        if (inputCount.text != null && inputCount.text != string.Empty && int.Parse(inputCount.text) > 0)
+        // A zero or negative value leaves the previous count in place; a fraction is cut off.
+        if (inputCount.text != null && inputCount.text != string.Empty && (int)float.Parse(inputCount.text) > 0)
         {
-            count = int.Parse(inputCount.text);
+            count = (int)float.Parse(inputCount.text);
         }
         Debug.Log("count:" + count);
         List<Vector4> data = new List<Vector4>();

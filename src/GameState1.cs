@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GameState1 : MonoBehaviour
 {
-    public static GameState1 Instance = new GameState1();
+    public static GameState1 Instance;
 
     public GameStateType NOWSTATE_GAME = GameStateType.LoginFailed;
 	// Use this for initialization

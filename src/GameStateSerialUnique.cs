@@ -22,8 +22,8 @@ public class GameStateSerialUnique : GameStateUnique {
     public void PrevGameState() {
         currentStateIndex--;
         if (Loop) {
-            if (!CanPrevious()) {
-                currentStateIndex = sortedStates.Count;
+            if (currentStateIndex < 0) {
+                currentStateIndex = sortedStates.Count - 1;
             }
         }
         EnterGameState(currentStateIndex);
@@ -67,7 +67,7 @@ public class GameStateSerialUnique : GameStateUnique {
     }
 
     public bool CanRePlay() {
-        return  currentStateIndex > 0 && currentStateIndex < sortedStates.Count ? true : false;
+        return  currentStateIndex >= 0 && currentStateIndex < sortedStates.Count ? true : false;
     }
 
     public void Next() {

@@ -12,6 +12,11 @@ public class GameStateTrigger : MonoBehaviour {
         GameStateHelper.OnLeaveStateNotify += OnLeaveStateNotify;
     }
 
+    private void OnDestroy() {
+        GameStateHelper.OnEnterStateNotify -= OnEnterStateNotify;
+        GameStateHelper.OnLeaveStateNotify -= OnLeaveStateNotify;
+    }
+
     private void OnEnterStateNotify(GameState state) {
         if (TrackerGameStateName != state.GetFullStateName()) {
             return;

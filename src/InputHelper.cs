@@ -44,32 +44,31 @@ public class InputHelper : UnitySingleton<InputHelper>
     }
 
     /// <summary>
-    /// The debounce check runs before the input is read, so every call records the key even when
-    /// the key is not pressed.
+    /// The input is read first, so the debounce check only records keys that are pressed.
     /// </summary>
     public static bool GetKey(KeyCode key)
     {
-        if (!CanPress(key))
+        if (!Input.GetKey(key))
         {
             return false;
         }
-        return Input.GetKey(key);
+        return CanPress(key);
     }
     public static bool GetKeyUp(KeyCode key)
     {
-        if (!CanPress(key))
+        if (!Input.GetKeyUp(key))
         {
             return false;
         }
-        return Input.GetKeyUp(key);
+        return CanPress(key);
     }
 
     public static bool GetKeyDown(KeyCode key)
     {
-        if (!CanPress(key))
+        if (!Input.GetKeyDown(key))
         {
             return false;
         }
-        return Input.GetKeyDown(key);
+        return CanPress(key);
     }
 }

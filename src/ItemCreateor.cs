@@ -35,6 +35,8 @@ public class ItemCreateor : MonoBehaviour
 
     protected virtual void OnBecameVisible()
     {
+        // A delayed despawn still pending is cancelled, so it cannot remove the item spawned now.
+        CancelInvoke("DespaweItem");
         // The coroutine is started by its name so OnBecameInvisible can stop it by the same name.
         StartCoroutine("WaitSpaweItem");
     }
@@ -44,8 +46,6 @@ public class ItemCreateor : MonoBehaviour
         StopCoroutine("WaitSpaweItem");
         if (DelayDespawe > 0)
         {
-            // A pending delayed despawn is not cancelled if the object becomes visible again, so
-            // it can remove the item spawned in the meantime.
             DelayDespaweItem(DelayDespawe);
         }
         else

@@ -72,9 +72,11 @@ public class ItemSpawner : MonoBehaviour
 
     void OnDestroy()
     {
-        // This removes the entry for the name even when Start rejected this instance as a
-        // duplicate, which drops the registered spawner.
-        spawners.Remove(SpwanerName);
+        // Only the registered instance removes its name; a rejected duplicate leaves it.
+        if (spawners.ContainsKey(SpwanerName) && spawners[SpwanerName] == this)
+        {
+            spawners.Remove(SpwanerName);
+        }
     }
 
     public static Transform RandomCreate(string spawnerName, Transform parent)
@@ -127,20 +129,20 @@ public class ItemSpawner : MonoBehaviour
 
     protected virtual Transform RandomByValue(Transform parent)
     {
+        // One draw of 0 to MaxRandomValue-1, and each entry takes the next RandomValue numbers. With
+        // MaxRandomValue 100 and RandomValue 30, the entry wins with a 30/100 chance.
+        int randomValue = Random.Range(0, MaxRandomValue);
         for (int i = 0; i < ModelInfos.Length; i++)
         {
             ItemModelInfo modelInfo = ModelInfos[i];
-            // Each entry gets its own draw, and Range's upper bound is exclusive, so the value is
-            // 1 to MaxRandomValue-1. With MaxRandomValue 100 and RandomValue 30, the entry wins
-            // when the draw is 1 to 29, a 29/99 chance.
-            int randomValue = Random.Range(1, MaxRandomValue);
             if (randomValue < modelInfo.RandomValue)
             {
                 return PoolManagerHelper.SelfSpawn(Pool, modelInfo.ModelPath, parent, modelInfo.ModelName, true);
             }
+            randomValue -= modelInfo.RandomValue;
         }
 
-        // When every entry's draw fails, nothing is spawned.
+        // When the draw falls past every entry's share, nothing is spawned.
         return null;
     }
 

@@ -17,13 +17,12 @@ public class LitiTelecontrolManager : MonoBehaviour
     private void Start()
     {
         ray = new Ray();
-        // The origin is set once here and never updated, so the ray starts where this object was
-        // at Start even if it moves later.
         ray.origin = transform.position;
     }
 
     private void Update()
     {
+        ray.origin = transform.position;
         ray.direction = direction.position - transform.position;
         RayCastOfGameObject();
     }

@@ -125,7 +125,7 @@ public class LitishiManager : MonoBehaviour
                     // Update. For example, a reply for level 5 sets currentLevel to 4.
                     currentLevel = l - 1;
                     //用静态表来做
-                    List<float> array = levelData[l] as List<float>;
+                    List<float> array = levelData[status == Status.RightWait ? l + 12 : l] as List<float>;
                     int x = (int)array[2]; //指针方向
                     if (status == Status.leftWait)
                     {
@@ -166,7 +166,7 @@ public class LitishiManager : MonoBehaviour
                         {
                             if (l == 12)
                             {
-                                resultFar = l;
+                                resultClose = l;
                                 currentLevel = 0;
                                 status = Status.submit;
                             }
@@ -182,7 +182,7 @@ public class LitishiManager : MonoBehaviour
                         else
                         {
                             //不相同，从最简单的开始reset
-                            resultFar = l;
+                            resultClose = l;
                             currentLevel = 0;
                             status = Status.submit;
 
@@ -196,7 +196,7 @@ public class LitishiManager : MonoBehaviour
     }
     /// <summary>
     /// Runs on the server only. Both eye panels get the same four bands with the same target, so
-    /// what the operator sees matches what the patient sees.
+    /// what the operator sees matches what the patient sees; the client is sent the same level.
     /// </summary>
     void SetLevelItems(int level,int spriteId,int targetId,bool isFar) {
         //在当前左眼画面
@@ -204,9 +204,10 @@ public class LitishiManager : MonoBehaviour
             return; 
         }
        
+        bLManager.SendCommand(new BluethParamsLiTiImage(targetId, level, spriteId, isFar).GenerateBits(), null);
         //In content
-        while (leftEyeContent.transform.childCount > 0) {
-            Destroy(leftEyeContent.transform.GetChild(0).gameObject);
+        foreach (Transform child in leftEyeContent.transform) {
+            Destroy(child.gameObject);
         }
         // A far level uses key `level` and a near level uses `level + 12`. The spriteId passed in
         // must be below sprites.Count.
@@ -220,9 +221,9 @@ public class LitishiManager : MonoBehaviour
             go.GetComponent<LitiItem>().Ini(sprites[spriteId], level, targetId,isFar,target, interval,null);
           
         }
-        while (rightEyeContent.transform.childCount > 0)
+        foreach (Transform child in rightEyeContent.transform)
         {
-            Destroy(rightEyeContent.transform.GetChild(0).gameObject);
+            Destroy(child.gameObject);
         }
         for (int i = 0; i < 4; i++)
         {
@@ -338,7 +339,7 @@ public class LitishiManager : MonoBehaviour
                 btId = currentLevel + 1;
                 List<float> array = (levelData[btId]) as List<float>;
                 //左眼场景生成
-                SetLevelItems(currentLevel + 1, (int)array[2], (int)array[3],true);
+                SetLevelItems(currentLevel + 1, (int)array[3], (int)array[2],true);
                 status = Status.leftWait;
                 break;
             case Status.leftWait:
@@ -347,7 +348,7 @@ public class LitishiManager : MonoBehaviour
                 // +12 selects the near copy of the same level.
                 btId = currentLevel + 1+12;
                 List<float> array2 = (levelData[btId]) as List<float>;
-                SetLevelItems(currentLevel + 1, (int)array2[2], (int)array2[3],false);
+                SetLevelItems(currentLevel + 1, (int)array2[3], (int)array2[2],false);
                 status = Status.RightWait;
                 break;
             case Status.RightWait:

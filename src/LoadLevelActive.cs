@@ -12,6 +12,12 @@ public class LoadLevelActive : MonoBehaviour
         LoadLevelManager.OnLoadingLevelClose += OnLoadingLevelClose;
     }
 
+    void OnDestroy()
+    {
+        LoadLevelManager.OnLoadingLevelStart -= OnLoadingLevelStart;
+        LoadLevelManager.OnLoadingLevelClose -= OnLoadingLevelClose;
+    }
+
     void OnLoadingLevelStart(string sceneName)
     {
         foreach (var item in targetGameObjects)

@@ -107,5 +107,6 @@ public class ManagerLog : MonoBehaviour
                 dialog.CreateDialog(Tools.Log.logFailed).Show();
             }
         }
+        webRequest.Dispose();
     }
 }

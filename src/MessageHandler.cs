@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Holds raw frames on a queue and hands them out on the main thread, so PushData may be called
-/// from a transport callback.
+/// Holds raw frames on a locked queue and hands them out on the main thread, so PushData may be
+/// called from a transport callback.
 /// </summary>
 public class MessageHandler : MonoBehaviour {
     public Action<BluethParams> OnMsg;
@@ -35,7 +35,7 @@ public class MessageHandler : MonoBehaviour {
 
     public void PushData(byte[] data)
     {
-        commandQueue.Enqueue(data);
+        lock (commandQueue) commandQueue.Enqueue(data);
     }
 
 
@@ -43,6 +43,7 @@ public class MessageHandler : MonoBehaviour {
     void Update () {
         // Only one frame is handled per frame, so a burst of commands is spread over several
         // frames.
+        lock (commandQueue)
         if (commandQueue.Count>0)
         {
            byte[]  data = commandQueue.Dequeue();

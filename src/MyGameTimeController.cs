@@ -79,8 +79,8 @@ public class MyGameTimeController : UnitySingleton<MyGameTimeController>, IGameC
 
     IEnumerator Timeing()
     {
-        // The loop runs once more after zero, taking the count to -1 before it stops.
-        while (remainTime >= 0)
+        // The loop ends when the count reaches zero.
+        while (remainTime > 0)
         {
             yield return new WaitForSeconds(1);
 

@@ -67,9 +67,8 @@ public class MyPoolManager : UnitySingleton<MyPoolManager>
     public GameObject CreatePrefab(string filePath)
     {
         GameObject prefab = Resources.Load<GameObject>(filePath);
-        // If the load fails, null is cached with Add, and a later request for that path calls
-        // CreatePrefab again and throws on the duplicate key.
-        PrefabCache.Add(filePath, prefab);
+        // If the load fails, null is cached, and a later request for that path loads it again.
+        PrefabCache[filePath] = prefab;
         return prefab;
     }
 }

@@ -26,7 +26,7 @@ public class OutlineManager : MonoBehaviour
     public BLManager bLManager;
     private bool canBtn = true;
     private int trueImageId;//正确选项的Id
-    private float fristposx;
+    private float fristposx = float.NaN;
     private float Imagesize;
     private float offset = -0.146f;
     public GameObject wallObj;
@@ -97,7 +97,7 @@ public class OutlineManager : MonoBehaviour
     /// </summary>
     public void MoveCamers(float distance)
     {
-        if (fristposx == 0)
+        if (float.IsNaN(fristposx))
         {
             fristposx = WallObj2.transform.localPosition.x;
         }

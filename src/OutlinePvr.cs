@@ -25,6 +25,7 @@ public class OutlinePvr : MonoBehaviour
     {
         KeyEventTest();
         SlideTest();
+        ray.origin = transform.position;
         ray.direction = direction.position - transform.position;//计算速度向量 从start位置指向End位置
         RayCastOfGameObject();//检测射线
     }

@@ -32,7 +32,7 @@ public class PatientTableCreator : MonoBehaviour
     private int maxPageCount;
     private int currentPage;
 
-    void Start()
+    void Awake()
     {
         if (Content == null)
         {
@@ -143,9 +143,7 @@ public class PatientTableCreator : MonoBehaviour
     /// </summary>
     public void CleanTable()
     {
-        // Walks this object's children rather than Content, so items only despawn when Content is
-        // this transform or one of its children.
-        foreach (Transform t in this.transform)
+        foreach (Transform t in Content)
         {
             // Only active children are despawned; inactive ones are treated as already returned to
             // the pool.

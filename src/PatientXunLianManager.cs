@@ -132,8 +132,9 @@ public class PatientXunLianManager : UnitySingleton<PatientXunLianManager>
         // the count left, for example 3 becomes 2.
         int count = XunLianCount(patient);
         if (count <= 0) return false;
+        // Detail rows and new count records use CurrentPatient, so it is the patient being trained.
+        CurrentPatient = patient;
         AddXunLianCount(patient, -1);
-        // Detail rows also use CurrentPatient, so it must be the patient being trained.
         AddXunLianDetails(-1);
         UnitySingleton<PromptManager>.Instance.SurplusPrompt(PromptName, count - 1);
         UnitySingleton<DatabaseFactory>.Instance.Backup();

@@ -114,8 +114,8 @@ public class PoolManagerHelper : UnitySingleton<PoolManagerHelper>
 
     public void Despawe(Transform instance)
     {
-        // Inactive instances are skipped, so only active ones reach Pool.Despawn.
-        if (!instance.gameObject.activeSelf)
+        // Instances already back in the pool are skipped, so only spawned ones reach Pool.Despawn.
+        if (!Pool.IsSpawned(instance))
         {
             return;
         }

@@ -132,8 +132,8 @@ public class PromptManager : UnitySingleton<PromptManager>
     }
 
     /// <summary>
-    /// True only while training and under MaxXunLianTime seconds; it reads config directly, so a
-    /// missing config file is not covered here.
+    /// True only while training and under MaxXunLianTime seconds; with no config file there is no
+    /// time limit.
     /// </summary>
     public bool CanXunLian()
     {
@@ -142,7 +142,7 @@ public class PromptManager : UnitySingleton<PromptManager>
             return false;
         }
 
-        if (Time.time - beginXunLian < config.MaxXunLianTime)
+        if (config == null || Time.time - beginXunLian < config.MaxXunLianTime)
         {
             return true;
         }

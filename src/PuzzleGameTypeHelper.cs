@@ -97,11 +97,15 @@ public class PuzzleGameTypeHelper : MonoBehaviour
                 Mat gray = new Mat(filteredMat.rows(), filteredMat.cols(), CvType.CV_8UC3);
                 Imgproc.cvtColor(filteredMat, gray, Imgproc.COLOR_RGBA2GRAY);
                 Utils.matToTexture2D(gray, dst);
+                gray.Dispose();
             }
             else
             {
                 Utils.matToTexture2D(filteredMat, dst);
             }
+            imageMat.Dispose();
+            filteredMat.Dispose();
+            gaborKernel.Dispose();
 
         }
         return dst;

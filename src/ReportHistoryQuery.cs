@@ -21,7 +21,7 @@ public class ReportHistoryQuery : MonoBehaviour
 
     private int currentPage;
 
-    private void Start()
+    private void Awake()
     {
         if(Content == null)
 	{
@@ -78,9 +78,9 @@ public class ReportHistoryQuery : MonoBehaviour
 
     public void CleanTable()
     {
-        // Goes over this object's own children, not Content. Only active children go back to the
-        // pool, because pooled items that are already despawned are assumed to be inactive.
-        foreach (Transform t in transform)
+        // Only active children of Content go back to the pool, because pooled items that are
+        // already despawned are assumed to be inactive.
+        foreach (Transform t in Content)
         {
             if (t.gameObject.activeSelf)
             {

@@ -64,6 +64,8 @@ public class ReportPrintManager : UnitySingleton<ReportPrintManager>
 
         // The preview is sent as PNG bytes with the chosen copy count and printer name.
         LCPrinter.Print.PrintTexture(texture.EncodeToPNG(), Copies, PrinterName);
+        RenderTexture.active = null;
+        Destroy(texture);
     } 
 
     public void Render()

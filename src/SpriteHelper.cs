@@ -10,7 +10,7 @@ public class SpriteHelper : MonoBehaviour
     public float PlayFrameInterval = 0.3f;
     /// <summary>
     /// Shared by all instances and keyed by SpriteGroupName. The static lookups only find helpers
-    /// whose Start has already run.
+    /// whose Start has already run and that are not destroyed.
     /// </summary>
     protected static Dictionary<string, SpriteHelper> spriteHelpers = new Dictionary<string, SpriteHelper>();
     void Start()
@@ -23,6 +23,14 @@ public class SpriteHelper : MonoBehaviour
         }
 
         spriteHelpers.Add(SpriteGroupName, this);
+    }
+
+    void OnDestroy()
+    {
+        if (spriteHelpers.ContainsKey(SpriteGroupName) && spriteHelpers[SpriteGroupName] == this)
+        {
+            spriteHelpers.Remove(SpriteGroupName);
+        }
     }
 
     /// <summary>

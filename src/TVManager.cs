@@ -9,9 +9,10 @@ public class TVManager : UnitySingleton<TVManager>
 
     public Vector3 Offset { get; private set; }
 
-    // Use this for initialization
-    void Start()
+    // Read on Awake, so a TVOffset's Start finds the offset whatever the order of Starts.
+    protected override void Awake()
     {
+        base.Awake();
         ReadConfig();
     }
 

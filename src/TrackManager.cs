@@ -50,7 +50,7 @@ public class TrackManager : UnitySingleton<TrackManager>, IGameCallback
             lastTrackItem = trackItem;
         }
 
-        var distance = Time.smoothDeltaTime * MoveSpeed;
+        var distance = Time.deltaTime * MoveSpeed;
         t.Translate(0, 0, distance);
     }
 

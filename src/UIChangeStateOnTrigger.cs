@@ -79,7 +79,8 @@ public class UIChangeStateOnTrigger : EnterGameStateAction
                 // Stops after the first release, so one key release changes the state once.
                 yield break;
             }
-            yield return new WaitForFixedUpdate();
+            // Checked every frame, since a key release shows for one frame only.
+            yield return null;
         }
     }
 }

@@ -124,6 +124,7 @@ public class UserInfoManager : MonoBehaviour {
                 dialog.CreateDialog(Log.NetFailed).Show();
             }
         }
+        webRequest.Dispose();
     }
 
     public void Goadministrator() {

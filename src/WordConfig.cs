@@ -61,7 +61,7 @@ public class WordConfig : UnitySingleton<WordConfig>
             }
             else
             {
-                otherWordItems.Add(wordItem.EN, wordItem);
+                otherWordItems[wordItem.EN] = wordItem;
             }
 		}
     }

@@ -39,6 +39,7 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
 	public SpawnPool pool;
 	private BLManager bLManager;
 	public Transform targetPartenr;
+	private bool isListening;
 
 	/// <summary>
 	/// Depth step per image id; with pre 24, id 3 puts the targets at z 72.
@@ -286,18 +287,19 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
     }
 
     /// <summary>
-    /// Looks up the capture component only once, so the listeners are added a single time.
+    /// Looks up the capture component when none is set, and adds the listeners a single time.
     /// </summary>
     private void FindCaptureAndSave()
     {
-        if (SnapShot != null)
+        if (isListening)
         {
             return;
         }
 
-        SnapShot = FindObjectOfType<CaptureAndSave>();
+        if (SnapShot == null) SnapShot = FindObjectOfType<CaptureAndSave>();
         if (SnapShot != null)
         {
+            isListening = true;
             CaptureAndSaveEventListener.onError += OnError;
             CaptureAndSaveEventListener.onSuccess += OnSuccess;
             CaptureAndSaveEventListener.onScreenShotInvoker += OnScreenShot;

@@ -157,7 +157,7 @@ namespace HostScenes
             Add<SpawnPool>(letterSpawner);
             Add<LetterSpawner>(letterSpawner, ("SpwanerName", "Letter"), ("MaxRandomValue", 0), ("ModelInfos", letterModels));
             var animalModels = new ItemModelInfo[Animals.Length];
-            for (int i = 0; i < Animals.Length; i++) animalModels[i] = new ItemModelInfo { ModelPath = "Animal/" + Animals[i], RandomValue = 40 };
+            for (int i = 0; i < Animals.Length; i++) animalModels[i] = new ItemModelInfo { ModelPath = "Animal/" + Animals[i], RandomValue = 30 };
             GameObject itemSpawner = Go("Item", spawners);
             Add<SpawnPool>(itemSpawner);
             Add<ItemSpawner>(itemSpawner, ("SpwanerName", "Item"), ("MaxRandomValue", 100), ("ModelInfos", animalModels));

@@ -5,7 +5,7 @@ using System;
 
 namespace OpenCVForUnity
 {
-    public class Mat
+    public class Mat : IDisposable
     {
         private int _rows;
         private int _cols;
@@ -21,6 +21,12 @@ namespace OpenCVForUnity
         public static Mat zeros(int rows, int cols, int type)
         {
             return new Mat(rows, cols, type);
+        }
+
+        // Releases the matrix's buffer, as the real Mat frees its native memory.
+        public void Dispose()
+        {
+            data = null;
         }
 
         public int rows()

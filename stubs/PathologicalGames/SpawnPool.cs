@@ -105,6 +105,15 @@ namespace PathologicalGames
             Debug.LogError("SpawnPool " + name + ": " + instance.name + " was not spawned by this pool.");
         }
 
+        public bool IsSpawned(Transform instance)
+        {
+            foreach (var p in prefabPools)
+            {
+                if (p.spawned.Contains(instance)) return true;
+            }
+            return false;
+        }
+
         public void DespawnAll()
         {
             foreach (var p in prefabPools)

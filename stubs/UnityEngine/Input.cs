@@ -33,6 +33,7 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         protected AndroidJavaObject() { }
+        public void Call(string methodName, params object[] args) => throw new PlatformNotSupportedException();
         public T Call<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException();
         public void CallStatic(string methodName, params object[] args) => throw new PlatformNotSupportedException();
         public T CallStatic<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException();

@@ -34,7 +34,9 @@ namespace UnityEngine
             return Engine.StartRoutine(this, e, methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopRoutines(this, r => r.methodName == methodName);
+        public void StopAllCoroutines() => Engine.StopRoutines(this, r => true);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
+        public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
     }
 }

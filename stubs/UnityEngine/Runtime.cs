@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static int frames;
         public static float time => (float)now;
         public static float deltaTime => step;
-        public static float smoothDeltaTime => deltaTime;
     }
 
     public enum RuntimePlatform
