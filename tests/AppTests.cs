@@ -243,6 +243,15 @@ public class AppTests : EngineTest
         RowClick("张三", "JianChaButton");
         Assert.True(Shown("App/Prompt/XunLianCant"));
         Assert.Equal(5, Db().Cast<PatientOperationDetails>().Where(o => o.OwnerPatient == p).Count());
+        Click("App/Prompt/XunLianCant/OkButton");
+
+        // a training is logged for the patient trained, not for the one last opened for adding
+        NewPatient("李四");
+        AddTrainings("李四", "2");
+        AddTrainings("张三", "1");
+        RowClick("李四", "XunLianButton");
+        Patient li = Stored("李四");
+        Assert.Equal(new[] { 2, -1 }, Db().Cast<PatientXunLianDetails>().Where(d => d.OwnerPatient == li).Select(d => d.Count).ToArray());
     }
 
     // ---- P4 ---------------------------------------------------------------------------------------
@@ -385,6 +394,39 @@ public class AppTests : EngineTest
             Assert.True(Shown("MainMenu/UI/XunLian/Menu"));
             BackToPatients("XunLian");
         }
+
+        // with no Prompt.txt a training session has no time limit
+        File.Delete(config);
+        Engine.Reset();
+        ClearPoolCaches();
+        Open();
+        RowClick("张三", "XunLianButton");
+        Click("MainMenu/UI/XunLian/Menu/WordRunnerButton");
+        Engine.RunSeconds(3f);
+        Assert.True(SceneManager.GetSceneByName("WordRunner").isLoaded);
+        Assert.DoesNotContain(Engine.Errors, e => e.Contains("Exception"));
+    }
+
+    // ---- P10 from the training menu ---------------------------------------------------------------
+
+    [Fact]
+    public void P10_ChaoShiLiOpensAgainAfterItWasClosed()
+    {
+        Open();
+        NewPatient("张三");
+        TopUpFromDrive(30);
+        AddTrainings("张三", "9");
+        for (int session = 1; session <= 2; session++)   // the closed game's loading overlay is gone, not called
+        {
+            RowClick("张三", "XunLianButton");
+            Click("MainMenu/UI/XunLian/Menu/ChaoShiLiButton");
+            Engine.RunUntilIdle();
+            Assert.NotEmpty(Find("Content/Game1").GetComponent<GameType>().images);
+            Click("MainMenu/UI/XunLian/Menu/CloseGameButton");
+            Assert.False(SceneManager.GetSceneByName("ChaoShiLi").isLoaded);
+            BackToPatients("XunLian");
+        }
+        Assert.DoesNotContain(Engine.Errors, e => e.Contains("Exception"));
     }
 
     // ---- P8 ---------------------------------------------------------------------------------------

@@ -48,6 +48,17 @@ public class HeadsetAppTests : EngineTest
         Until(() => (double)SceneKit.Get(bl, "m_TimeStamp") > now - 5);
         Assert.DoesNotContain("重启", Console(() => Engine.Step(3)));
 
+        // The last Heart came 31 s ago and the controller leaves: the link is free and the watchdog
+        // waits for the next controller, which connects and drives the headset.
+        SceneKit.Set(bl, "m_TimeStamp", now - 31);
+        link.Dispose();
+        Until(() => !(bool)SceneKit.Get(bl, "deviceConnected"));
+        link = new ControllerLink();
+        link.Connect(HttpManager.GetIP(ADDRESSFAM.IPv4), ControllerLink.DefaultPort, TimeSpan.FromSeconds(5));
+        Until(() => (bool)SceneKit.Get(bl, "deviceConnected"));
+        Assert.DoesNotContain("重启", Console(() => Engine.Step(3)));
+        Open(3, "Blend");
+
         // Closing (the app ends, every object is destroyed) ends the server's accept thread.
         var accept = (Thread)SceneKit.Get(bl, "_acceptClientConnectThread");
         Engine.Reset();
@@ -66,9 +77,7 @@ public class HeadsetAppTests : EngineTest
         // Both frames arrive before the headset's next frame; each is handed out on its own frame.
         Send("ChangeImage 60");
         Send("ChangeImage 90");
-        var queue = (ICollection)SceneKit.Get(MessageHandler.Instance, "commandQueue");
-        DateTime end = DateTime.UtcNow.AddSeconds(5);
-        while (queue.Count < 2 && DateTime.UtcNow < end) Thread.Sleep(5);
+        Queued(2);
         Engine.Step();
         Assert.Equal(60, left.localPosition.z);
         Engine.Step();
@@ -169,6 +178,17 @@ public class HeadsetAppTests : EngineTest
             }
         }
 
+        // A second chart asked for while the first still waits to be drawn: only the second is made.
+        Send("ChangeImage 43");
+        Send("ChangeImage 44");
+        Queued(2);
+        Engine.RunSeconds(2f);
+        Assert.All(m.parents, p => Assert.Equal(9, p.transform.childCount));
+        UnityEngine.Random.InitState(44);
+        for (int col = 0; col < 6; col++)
+            for (int row = 0; row < 9; row++)
+                Assert.Equal(label[UnityEngine.Random.Range(0, 3)], m.parents[col].transform.GetChild(row).GetComponent<ContrastChildInfo>().fangxaing.text);
+
         Send("SyncPoint 2 4 1");
         Toggle tick = m.parents[2].transform.GetChild(4).GetComponent<Toggle>();
         Until(() => tick.isOn);
@@ -187,6 +207,7 @@ public class HeadsetAppTests : EngineTest
         Open(11, "Contrast4");
         var m = UnityEngine.Object.FindObjectOfType<Contrast4Manager>();
         Transform content = m.content;
+        MoveHand("Contrast4");
 
         Send("OK");              // E symbols (4 directions)
         Send("Distance 300");    // 3 m: 16 rows
@@ -221,10 +242,10 @@ public class HeadsetAppTests : EngineTest
         Engine.Step();
         Assert.Equal("第4行：0.12", content.GetChild(0).GetComponent<Contrast4ItemL>().minText.text);
 
-        // The E calibration image: strokes of 2 px, the spine exactly 2 px wide.
-        Send("SyncRotate 2 0 0");
+        // The E calibration image: a size of 2.5 draws strokes of 2 px, the spine exactly 2 px wide.
+        Send("SyncRotate 2.5 0 0");
         var drawE = UnityEngine.Object.FindObjectOfType<DrawE>();
-        Until(() => drawE.inputCount.text == "2");
+        Until(() => drawE.inputCount.text == "2.5");
         Engine.RunSeconds(3.5f);
         Texture2D e = drawE.mage.sprite.texture;
         int w = Screen.width, h = Screen.height, cx = w / 2, cy = h / 2;
@@ -311,6 +332,7 @@ public class HeadsetAppTests : EngineTest
         Open(4, "litishi");
         var m = UnityEngine.Object.FindObjectOfType<LitishiManagerNew>();
         Transform left = m.leftEyeContent, right = m.rightEyeContent;
+        MoveHand("litishi");
 
         Send("SetLitiImage 42 0 0 1");            // far stage, seed 42
         Until(() => left.childCount == 16 && right.childCount == 16);
@@ -390,6 +412,20 @@ public class HeadsetAppTests : EngineTest
         Send("OpenScene " + id);
         Until(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName(scene).isLoaded);
         Engine.Step(3);
+    }
+
+    /// <summary>The patient's hand moves after the scene started: the pointer's ray starts where it is now.</summary>
+    static void MoveHand(string scene)
+    {
+        Engine.FindPath(scene + "/PvrController").transform.position += new Vector3(0, 200, 0);
+    }
+
+    /// <summary>Waits, without running a frame, until count frames wait in the headset's queue.</summary>
+    static void Queued(int count)
+    {
+        var queue = (ICollection)SceneKit.Get(MessageHandler.Instance, "commandQueue");
+        DateTime end = DateTime.UtcNow.AddSeconds(5);
+        while (queue.Count < count && DateTime.UtcNow < end) Thread.Sleep(5);
     }
 
     /// <summary>The next frame the headset sends.</summary>

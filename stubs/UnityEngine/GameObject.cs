@@ -9,6 +9,12 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
+    // Unity's error for a destroyed object that is still used.
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
@@ -48,6 +54,7 @@ namespace UnityEngine
         }
         public void SetActive(bool value)
         {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (m_Active == value) return;
             m_Active = value;
             Engine.Refresh(this, true);
