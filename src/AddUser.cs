@@ -54,9 +54,9 @@ public class AddUser : MonoBehaviour
         dataManager.CreateData(SetData).Show();
     }
 
-    public void SetData(bool b, string data)
+    public void SetData(bool chosen, string data)
     {
-        if (b)
+        if (chosen)
         {
             birthday.text = Tools.DateChange(data);
         }

@@ -57,12 +57,12 @@ public class CheckNumber : MonoBehaviour
         dataManager.CreateData(SetStartData).Show();
     }
     /// <summary>
-    /// b is false when the picker is left without a choice; the old text stays, and the picker
+    /// chosen is false when the picker is left without a choice; the old text stays, and the picker
     /// closes either way.
     /// </summary>
-    public void SetStartData(bool b, string data)
+    public void SetStartData(bool chosen, string data)
     {
-        if (b)
+        if (chosen)
         {
             startTxt.text = Tools.DateChange(data);
         }
@@ -73,9 +73,9 @@ public class CheckNumber : MonoBehaviour
         dataManager.CreateData(SetEndData).Show();
     }
 
-    public void SetEndData(bool b, string data)
+    public void SetEndData(bool chosen, string data)
     {
-        if (b)
+        if (chosen)
         {
             endTxt.text = Tools.DateChange(data);
         }
