@@ -93,7 +93,7 @@ public class AddUser : MonoBehaviour
 
     public void SaveUser()
     {
-        if (IsNaN())
+        if (HasEmptyField())
         {
             dialog.CreateDialog(Tools.Log.notFillUserInfo).Show();
             return;
@@ -244,25 +244,25 @@ public class AddUser : MonoBehaviour
     }
     #endregion
 
-    public bool IsNaN()
+    public bool HasEmptyField()
     {
-        bool b = false;
+        bool empty = false;
         if (Tools.Rule.IsNaN(nameInput.text.ToString()))
         {
-            b = true;
+            empty = true;
         }
         if (Tools.Rule.IsNaN(phoneInput.text.ToString()))
         {
-            b = true;
+            empty = true;
         }
         if (Tools.Rule.IsNaN(sexInput.text.ToString()))
         {
-            b = true;
+            empty = true;
         }
         if (Tools.Rule.IsNaN(birthday.text.ToString()))
         {
-            b = true;
+            empty = true;
         }
-        return b;
+        return empty;
     }
 }
