@@ -100,8 +100,8 @@ public class BLManager : MonoBehaviour
             sendCmdTimer = Time.time;
             if (msgNeedSendQueue.Count > 0)
             {
-                var a = msgNeedSendQueue.Dequeue();
-                SendCommandA(a.Key, a.Value);
+                var msg = msgNeedSendQueue.Dequeue();
+                SendCommandNow(msg.Key, msg.Value);
             }
         }
 
@@ -197,7 +197,7 @@ public class BLManager : MonoBehaviour
         MessageHandler.Instance.PushData(bytes);
     }
 
-    public bool SendCommandA(byte[] bytes, Action callback = null)
+    public bool SendCommandNow(byte[] bytes, Action callback = null)
     {
         try
         {
