@@ -155,17 +155,17 @@ public class BLManager : MonoBehaviour
                 AndroidJavaClass jcPendingIntent = new AndroidJavaClass("android.app.PendingIntent");
                 AndroidJavaObject pendingIntent = jcPendingIntent.CallStatic<AndroidJavaObject>("getActivity", applicationContext, 0, intent, FLAG_ONE_SHOT);
                 //重启APP跳转必须先关闭APP，否则会无响应。
-                long mCurTimeMillis = System.DateTime.Now.Ticks;
+                long curTimeTicks = System.DateTime.Now.Ticks;
                 DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                long mStartMillis = (mCurTimeMillis - startTime.Ticks) / 10000;//通过当前时间和开始时间相减，得到毫秒值。
-                long triggerTime = mStartMillis + 1000;
-                AndroidJavaClass jclass;
+                long curTimeMillis = (curTimeTicks - startTime.Ticks) / 10000;//通过当前时间和开始时间相减，得到毫秒值。
+                long triggerTime = curTimeMillis + 1000;
+                AndroidJavaClass alarmManager;
                 using (AndroidJavaClass jc = new AndroidJavaClass("android.app.AlarmManager"))
                 {
-                    jclass = currentActivity.Call<AndroidJavaClass>("getSystemService", Context_ALARM_SERVICE);
-                    jclass.Call("set", RESTART_APP_TIME, triggerTime, pendingIntent);
-                    AndroidJavaClass aliveJC = new AndroidJavaClass("android.os.Process");
-                    aliveJC.CallStatic("killProcess", aliveJC.CallStatic<int>("myPid"));
+                    alarmManager = currentActivity.Call<AndroidJavaClass>("getSystemService", Context_ALARM_SERVICE);
+                    alarmManager.Call("set", RESTART_APP_TIME, triggerTime, pendingIntent);
+                    AndroidJavaClass process = new AndroidJavaClass("android.os.Process");
+                    process.CallStatic("killProcess", process.CallStatic<int>("myPid"));
                 }
             }
         }
@@ -174,11 +174,11 @@ public class BLManager : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            using (AndroidJavaClass aliveJC = new AndroidJavaClass("com.example.restapp.RestartApp"))
+            using (AndroidJavaClass restartApp = new AndroidJavaClass("com.example.restapp.RestartApp"))
             {
-                AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-                aliveJC.CallStatic("restartApplication2", jo);
+                AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                restartApp.CallStatic("restartApplication2", currentActivity);
             }
         }
     }
