@@ -50,8 +50,8 @@ public class BlendManager : MonoBehaviour {
                 break;
             case Command.ChangeImage:
                 // A message of another type becomes null here and throws on ImageId.
-                BluethParamsChangeImage t = p as BluethParamsChangeImage;
-                int distance = t.ImageId;
+                BluethParamsChangeImage changeImage = p as BluethParamsChangeImage;
+                int distance = changeImage.ImageId;
                 ChangeDistance(distance);
                 break;
             default:
