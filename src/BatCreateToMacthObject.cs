@@ -21,8 +21,8 @@ public class BatCreateToMacthObject : MonoBehaviour
         // Each child starts its own coroutine, which covers the whole hierarchy under this object.
         foreach (var item in currentTransform)
         {
-            Transform pointer = item as Transform;
-            StartCoroutine(BatCreate(pointer));
+            Transform child = item as Transform;
+            StartCoroutine(BatCreate(child));
         }
 
         // A name containing the substring gets a prefab instance as its child. Create runs up to its
