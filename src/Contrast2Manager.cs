@@ -64,9 +64,9 @@ public class Contrast2Manager : MonoBehaviour
         {
             // Each command type is cast to its own parameter class; unknown types are ignored.
             case Command.SyncPoint:
-                var BluethParamsSyncPoint = (BluethParamsSyncPoint)p;
-                Debug.Log("收到SyncPoint:  X:" + BluethParamsSyncPoint.Point.x + " Y:" + BluethParamsSyncPoint.Point.y + " Z:" + BluethParamsSyncPoint.Point.z);
-                SetToggle(BluethParamsSyncPoint.Point);
+                var bluethParamsSyncPoint = (BluethParamsSyncPoint)p;
+                Debug.Log("收到SyncPoint:  X:" + bluethParamsSyncPoint.Point.x + " Y:" + bluethParamsSyncPoint.Point.y + " Z:" + bluethParamsSyncPoint.Point.z);
+                SetToggle(bluethParamsSyncPoint.Point);
                 break;
             case Command.Distance:
                 var bluethParamsDistance = (BluethParamsDistance)p;
@@ -181,7 +181,7 @@ public class Contrast2Manager : MonoBehaviour
 
     public GameObject SetPrefab(int column, int row, int fangxiang)
     {
-        int index = 0;
+        int angle = 0;
 
         // Orientation codes 0, 1 and 2 map to -45, 0 and 45 degrees; any other value keeps 0.
         switch (fangxiang)
@@ -189,13 +189,13 @@ public class Contrast2Manager : MonoBehaviour
 
 
             case 0:
-                index = -45;
+                angle = -45;
                 break;
             case 1:
-                index = 0;
+                angle = 0;
                 break;
             case 2:
-                index = 45;
+                angle = 45;
                 break;
             default:
                 break;
@@ -205,7 +205,7 @@ public class Contrast2Manager : MonoBehaviour
         // column picks the parent and the sprite; row picks the contrast grade. parents and
         // sprites need at least six entries.
         GameObject go = Instantiate(imgPrefab, parents[column].transform);
-        go.GetComponent<ContrastChildInfo>().SetImage(sprites[column], index, grades[row]);
+        go.GetComponent<ContrastChildInfo>().SetImage(sprites[column], angle, grades[row]);
         go.GetComponent<ContrastChildInfo>().SetToggleGroup(parents[column].GetComponent<ToggleGroup>());
 
         return go;
