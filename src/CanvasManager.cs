@@ -30,13 +30,13 @@ public class CanvasManager : MonoBehaviour
     }
 
     private bool isButton;
-    private float lastTime;
+    private float keyDistance;
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Y))
         {
-            lastTime += 10;
-            ChangeDistance(lastTime);
+            keyDistance += 10;
+            ChangeDistance(keyDistance);
         }
     }
 
