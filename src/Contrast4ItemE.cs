@@ -15,15 +15,15 @@ public class Contrast4ItemE : MonoBehaviour
 
     }
 
-    public void SetImage(Texture sprite, float l, OrientationType orientationType)
+    public void SetImage(Texture sprite, float size, OrientationType orientationType)
     {
         SetImageSprite(sprite);
-        SetSize(l);
+        SetSize(size);
         SetOrientation(orientationType);
     }
-    public void SetSize(float l)
+    public void SetSize(float size)
     {
-        itemRect.sizeDelta = new Vector2(l, l);
+        itemRect.sizeDelta = new Vector2(size, size);
     }
     public void SetImageSprite(Texture texture)
     {

@@ -15,15 +15,15 @@ public class Contrast4ItemEStar : MonoBehaviour
 
     }
 
-    public void SetImage(Sprite sprite, float l, OrientationType orientationType)
+    public void SetImage(Sprite sprite, float size, OrientationType orientationType)
     {
         SetImageSprite(sprite);
-        SetSize(l);
+        SetSize(size);
         SetOrientation(orientationType);
     }
-    public void SetSize(float l)
+    public void SetSize(float size)
     {
-        itemRect.sizeDelta = new Vector2(l, l);
+        itemRect.sizeDelta = new Vector2(size, size);
     }
     public void SetImageSprite(Sprite sprite)
     {
