@@ -135,8 +135,7 @@ public class CanvasManager : MonoBehaviour
                 break;
             case Command.ChangeImage:
                 var data = p as BluethParamsChangeImage;
-                var id = data.ImageId;
-                ChangeDistance(id);
+                ChangeDistance(data.ImageId);
                 break;
             case Command.ChangeEye_CL:
                 ismovelaohu = true;

@@ -227,8 +227,7 @@ public class Contrast2Manager : MonoBehaviour
             int[] randInt = new int[9];
             for (int j = 0; j < 9; j++)
             {
-                int rand = Random.Range(0, 3);
-                randInt[j] = rand;
+                randInt[j] = Random.Range(0, 3);
             }
             rands.Add(randInt);
         }
