@@ -181,7 +181,7 @@ public class CheckNumber : MonoBehaviour
             // as it was.
             if ((string)jsonData["result"] == "ok")
             {
-                JsonData data = (JsonData)jsonData["data"];
+                JsonData data = jsonData["data"];
                 // The list is replaced only after an "ok" reply, so a failed search keeps the
                 // earlier results on screen.
                 numberInfos.Clear();
@@ -204,11 +204,11 @@ public class CheckNumber : MonoBehaviour
                 // give 2, and 0 give 0.
                 if (numberInfos.Count % 6 == 0)
                 {
-                    pageTotal = (int)numberInfos.Count / 6;
+                    pageTotal = numberInfos.Count / 6;
                 }
                 else
                 {
-                    pageTotal = (int)numberInfos.Count / 6 + 1;
+                    pageTotal = numberInfos.Count / 6 + 1;
                 }
 
                 // pageCur 0 marks an empty result, and the page text reads "0/0".
