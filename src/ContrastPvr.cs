@@ -54,16 +54,16 @@ public class ContrastPvr : MonoBehaviour
             }
 
             Debug.DrawLine(ray.origin, hitInfo.point);
-            GameObject goB = hitInfo.collider.gameObject;
+            GameObject hitObject = hitInfo.collider.gameObject;
             // Controller 0's trigger or the left mouse button. Only a Contrast4ItemL on the hit
             // collider's own object receives the click.
             if (Pvr_UnitySDKAPI.Controller.UPvr_GetKeyDown(0, Pvr_UnitySDKAPI.Pvr_KeyCode.TRIGGER) || Input.GetMouseButtonDown(0))
             {
-                Debug.Log("点击的按钮：" + goB.name);
+                Debug.Log("点击的按钮：" + hitObject.name);
                 noGOClick = true;
-                if (goB.GetComponent<Contrast4ItemL>() != null)
+                if (hitObject.GetComponent<Contrast4ItemL>() != null)
                 {
-                    goB.GetComponent<Contrast4ItemL>().EventCollider();
+                    hitObject.GetComponent<Contrast4ItemL>().EventCollider();
                 }
             }
         }
