@@ -37,9 +37,9 @@ public class DataManager : MonoBehaviour
     /// <summary>
     /// Ignores data. Its (bool, string) shape lets it serve as the btnAction callback.
     /// </summary>
-    public void CloseOrOpen(bool b, string data = null)
+    public void CloseOrOpen(bool isOpen, string data = null)
     {
-        dataChoose.SetActive(b);
+        dataChoose.SetActive(isOpen);
     }
 
     public void Show()

@@ -43,11 +43,11 @@ public class DrawE : MonoBehaviour
         switch (p.Type)
         {
             case Command.SyncRotate:
-                BluethParamsSyncRotate pp = (BluethParamsSyncRotate)p;
-                Debug.Log("收到changeSyncRotate:" + pp.Rotate.x);
+                BluethParamsSyncRotate bluethParamsSyncRotate = (BluethParamsSyncRotate)p;
+                Debug.Log("收到changeSyncRotate:" + bluethParamsSyncRotate.Rotate.x);
                 // The rotation x value is used as the pattern size and goes through the same input
                 // text as a typed value.
-                inputCount.text = pp.Rotate.x.ToString();
+                inputCount.text = bluethParamsSyncRotate.Rotate.x.ToString();
                 SerImage();
                 break;
         }

@@ -7,8 +7,8 @@ public class GameStateTask : GameState{
     public virtual void Finish() {
         IsFinish = true;
         if(Parent != null && Parent is GameStateTask) {
-            var p = Parent as GameStateTask;
-            p.ChildStateFinish(this);
+            var parentTask = Parent as GameStateTask;
+            parentTask.ChildStateFinish(this);
         }
         OnFinish();
     }
