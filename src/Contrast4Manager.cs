@@ -249,8 +249,7 @@ public class Contrast4Manager : MonoBehaviour
             int[] tempInt = new int[9];
             for (int j = 0; j < 9; j++)
             {
-                int random = Random.Range(0, 3);
-                tempInt[j] = random;
+                tempInt[j] = Random.Range(0, 3);
             }
             temp.Add(tempInt);
         }
@@ -266,9 +265,8 @@ public class Contrast4Manager : MonoBehaviour
         // The canvas sits at distance + disOffset (300 + 10 → 310). curDistance keeps the raw
         // distance that GetSize uses.
         cavobj.transform.localPosition = new Vector3(0, 0, distance + disOffset);
-        CountType tempCount = ReturnCount(distance);
         curDistance = distance;
-        curCountType = tempCount;
+        curCountType = ReturnCount(distance);
     }
 
     /// <summary>
@@ -345,13 +343,11 @@ public class Contrast4Manager : MonoBehaviour
             {
                 // Integer Range excludes the maximum, giving 0..3 for E and 0..7 otherwise, so
                 // OrientationType needs at least 8 values.
-                OrientationType tempInt = (OrientationType)Random.Range(0, 4);
-                temp.Add(i, tempInt);
+                temp.Add(i, (OrientationType)Random.Range(0, 4));
             }
             else
             {
-                OrientationType tempInt = (OrientationType)Random.Range(0, 8);
-                temp.Add(i, tempInt);
+                temp.Add(i, (OrientationType)Random.Range(0, 8));
             }
         }
         return temp;

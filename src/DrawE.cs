@@ -144,8 +144,7 @@ public class DrawE : MonoBehaviour
         Debug.Log("个数：" + data.Count);
         yield return new WaitForSeconds(1);
         mytexture = getTexture(data);
-        Sprite sprite = Sprite.Create(mytexture, new Rect(0, 0, mytexture.width, mytexture.height), new Vector2(0.5f, 0.5f));
-        mage.sprite = sprite;
+        mage.sprite = Sprite.Create(mytexture, new Rect(0, 0, mytexture.width, mytexture.height), new Vector2(0.5f, 0.5f));
 
         canvas.renderMode = RenderMode.WorldSpace;
         isok = true;

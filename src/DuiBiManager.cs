@@ -80,12 +80,10 @@ public class DuiBiManager : UnitySingleton<DuiBiManager>, IReportSaveData
         // them.
         if(!testKindResults.ContainsKey(currentTestKind))
         {
-            List<string> result= new List<string>();
-            testKindResults.Add(currentTestKind, result);
+            testKindResults.Add(currentTestKind, new List<string>());
         }
 
-        List<string> results = testKindResults[currentTestKind];
-        results.Add(csValue);
+        testKindResults[currentTestKind].Add(csValue);
 
         // A wrong answer still advances, so every level records exactly one value.
         NextLevel();

@@ -27,8 +27,7 @@ public class GameManager : UnitySingleton<GameManager>
             // enabled later get no callbacks.
             if (typeof(IGameCallback).IsAssignableFrom(monoBehaviour.GetType()) && monoBehaviour.enabled)
             {
-                IGameCallback gameCallback = (IGameCallback)monoBehaviour;
-                GameCallbacks.Add(gameCallback);
+                GameCallbacks.Add((IGameCallback)monoBehaviour);
             }
         }
     }

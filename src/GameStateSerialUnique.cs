@@ -88,7 +88,6 @@ public class GameStateSerialUnique : GameStateUnique {
     }
 
     public GameState CurrentState() {
-        var state = sortedStates.ElementAt(currentStateIndex).Value;
-        return state;
+        return sortedStates.ElementAt(currentStateIndex).Value;
     }
 }
