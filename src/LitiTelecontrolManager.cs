@@ -37,22 +37,22 @@ public class LitiTelecontrolManager : MonoBehaviour
         if (Physics.Raycast(ray, out hitInfo))
         {
             Debug.DrawLine(ray.origin, hitInfo.point);
-            GameObject gameObject1 = hitInfo.collider.gameObject;
+            GameObject hitObject = hitInfo.collider.gameObject;
 
-            Debug.Log(gameObject1.name);
+            Debug.Log(hitObject.name);
 
             // Both the VR controller trigger and the mouse button fire the same click, and a hit
             // object with both components gets both handlers.
             if (Controller.UPvr_GetKeyDown(0, Pvr_KeyCode.TRIGGER) || Input.GetMouseButtonDown(0))
             {
-                if (gameObject1.GetComponent<LitiItemNew>() != null)
+                if (hitObject.GetComponent<LitiItemNew>() != null)
                 {
-                    gameObject1.GetComponent<LitiItemNew>().OnClick();
+                    hitObject.GetComponent<LitiItemNew>().OnClick();
                 }
 
-                if (gameObject1.GetComponent<Button>() != null)
+                if (hitObject.GetComponent<Button>() != null)
                 {
-                    gameObject1.GetComponent<Button>().onClick.Invoke();
+                    hitObject.GetComponent<Button>().onClick.Invoke();
                 }
             }
         }

@@ -81,15 +81,15 @@ public class OutlinePvr : MonoBehaviour
             }
 
             Debug.DrawLine(this.ray.origin, hit.point);//射线从射线原点开始射到碰撞点停止
-            GameObject gameObject = hit.collider.gameObject;//碰到的第一个Obj（物体）存入gameObject参数中
+            GameObject hitObject = hit.collider.gameObject;//碰到的第一个Obj（物体）存入hitObject参数中
             //when you presses the physical home button while running your program within editor, the system will automatically destroy your gameobject and raise an exception, you can ignore it safely
             if (Controller.UPvr_GetKeyDown(0, Pvr_KeyCode.TRIGGER) || Input.GetMouseButtonDown(0))
             {
-                Debug.Log("点击的按钮："+gameObject.name);
+                Debug.Log("点击的按钮："+hitObject.name);
                 noGOClick = true;
-                if (gameObject.GetComponent<Button>() != null)
+                if (hitObject.GetComponent<Button>() != null)
                 {
-                    gameObject.GetComponent<Button>().onClick.Invoke();//调用button方法
+                    hitObject.GetComponent<Button>().onClick.Invoke();//调用button方法
                 }
             }
             
