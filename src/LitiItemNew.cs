@@ -112,12 +112,12 @@ public class LitiItemNew : MonoBehaviour
     /*同步另一边的被选中状态*/
     private void SyncIsSelcetToRight()
     {
-        GameObject gameObject = GameObject.FindGameObjectWithTag("Finish");
-        gameObject.transform.GetChild(thisId).GetComponent<LitiItemNew>().IsSelected = this.IsSelected;
+        GameObject rightContent = GameObject.FindGameObjectWithTag("Finish");
+        rightContent.transform.GetChild(thisId).GetComponent<LitiItemNew>().IsSelected = this.IsSelected;
     }
     private int GetSelectedItemCount()
     {
-        int i = 0;
+        int count = 0;
         Debug.Log(1);
         GameObject parent = GameObject.FindGameObjectWithTag("Respawn");
         Debug.Log(1);
@@ -125,11 +125,11 @@ public class LitiItemNew : MonoBehaviour
         {
             if (t.GetComponent<LitiItemNew>().IsSelected)
             {
-                i++;
+                count++;
             }
         }
         Debug.Log(2);
-        return i;
+        return count;
     }
 
     public void OnClick()
