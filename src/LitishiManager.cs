@@ -118,25 +118,25 @@ public class LitishiManager : MonoBehaviour
                     BluethParamsSyncPoint bl = p as BluethParamsSyncPoint;
                     // The client packs the pick into a Vector3: x is the level it was shown and y
                     // is the band index it chose.
-                    int l = (int)bl.Point.x;
-                    int r = (int)bl.Point.y;
+                    int level = (int)bl.Point.x;
+                    int answer = (int)bl.Point.y;
 
                     // The level is stored zero-based here and read back as currentLevel + 1 in
                     // Update. For example, a reply for level 5 sets currentLevel to 4.
-                    currentLevel = l - 1;
+                    currentLevel = level - 1;
                     //用静态表来做
-                    List<float> array = levelData[status == Status.RightWait ? l + 12 : l] as List<float>;
-                    int x = (int)array[2]; //指针方向
+                    List<float> data = levelData[status == Status.RightWait ? level + 12 : level] as List<float>;
+                    int targetIndex = (int)data[2]; //指针方向
                     if (status == Status.leftWait)
                     {
                         //判断右眼选择的坐标和左眼坐标是否相同
-                        if (r == x)
+                        if (answer == targetIndex)
                         {
                             /*相同代表已经有了一定的难度值*/
-                            if (l == 12)
+                            if (level == 12)
                             {
                                 /*我们设定12是所以召唤同时召唤左右眼测试，12为最小尺寸，认为12级别已经算合超常*/
-                                resultFar = l;
+                                resultFar = level;
                                 // Resetting to 0 makes the next stage start from key 1 (or 13 for
                                 // near).
                                 currentLevel = 0;
@@ -144,10 +144,10 @@ public class LitishiManager : MonoBehaviour
                             }
                             else
                             {
-                                // currentLevel is l - 1 at this point, so the far result is the
-                                // last level passed before this one. Left then redraws at l + 1.
+                                // currentLevel is level - 1 at this point, so the far result is the
+                                // last level passed before this one. Left then redraws at level + 1.
                                 resultFar = currentLevel;//把上次的结果作为左眼结果
-                                currentLevel = l;//让右眼从当前等级开始测试
+                                currentLevel = level;//让右眼从当前等级开始测试
                                 status = Status.left;
                                 /*发送左眼新级别图片*/
                             }
@@ -155,18 +155,18 @@ public class LitishiManager : MonoBehaviour
                         else
                         {
                             //不相同，从最简单的开始reset。
-                            resultFar = l;
+                            resultFar = level;
                             currentLevel = 0;
                             status = Status.right;
                         }
                     }
                     else if (status == Status.RightWait)
                     {
-                        if (r == x)
+                        if (answer == targetIndex)
                         {
-                            if (l == 12)
+                            if (level == 12)
                             {
-                                resultClose = l;
+                                resultClose = level;
                                 currentLevel = 0;
                                 status = Status.submit;
                             }
@@ -175,14 +175,14 @@ public class LitishiManager : MonoBehaviour
                                 // The near result is also the previous level; the near stage then
                                 // continues with the next harder level.
                                 resultClose = currentLevel;
-                                currentLevel = l;//让右眼从当前等级开始测试
+                                currentLevel = level;//让右眼从当前等级开始测试
                                 status = Status.right;
                             }
                         }
                         else
                         {
                             //不相同，从最简单的开始reset
-                            resultClose = l;
+                            resultClose = level;
                             currentLevel = 0;
                             status = Status.submit;
 
@@ -253,9 +253,9 @@ public class LitishiManager : MonoBehaviour
             // keep seeing a child that is still waiting to be destroyed.
             child.SetParent(null);
         }
-        foreach (Transform i in childrenPool)
+        foreach (Transform child in childrenPool)
         {
-            Destroy(i.gameObject);
+            Destroy(child.gameObject);
         }
 
         //左眼
@@ -293,9 +293,9 @@ public class LitishiManager : MonoBehaviour
             childrenPool.Add(child);
             child.SetParent(null);
         }
-        foreach (Transform i in childrenPool)
+        foreach (Transform child in childrenPool)
         {
-            Destroy(i.gameObject);
+            Destroy(child.gameObject);
         }
         for (int i = 0; i < 4; i++)
         {
@@ -337,9 +337,9 @@ public class LitishiManager : MonoBehaviour
                 //生成随机带状组合
                 //获取当前等级的难度。
                 btId = currentLevel + 1;
-                List<float> array = (levelData[btId]) as List<float>;
+                List<float> farData = (levelData[btId]) as List<float>;
                 //左眼场景生成
-                SetLevelItems(currentLevel + 1, (int)array[3], (int)array[2],true);
+                SetLevelItems(currentLevel + 1, (int)farData[3], (int)farData[2],true);
                 status = Status.leftWait;
                 break;
             case Status.leftWait:
@@ -347,8 +347,8 @@ public class LitishiManager : MonoBehaviour
             case Status.right:
                 // +12 selects the near copy of the same level.
                 btId = currentLevel + 1+12;
-                List<float> array2 = (levelData[btId]) as List<float>;
-                SetLevelItems(currentLevel + 1, (int)array2[3], (int)array2[2],false);
+                List<float> nearData = (levelData[btId]) as List<float>;
+                SetLevelItems(currentLevel + 1, (int)nearData[3], (int)nearData[2],false);
                 status = Status.RightWait;
                 break;
             case Status.RightWait:
