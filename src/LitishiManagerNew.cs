@@ -91,8 +91,8 @@ public class LitishiManagerNew : MonoBehaviour
                 {
                     BluethParamsLiTiImage bl = p as BluethParamsLiTiImage;
                     int sd = bl.Level;
-                    int level = bl.LitiId;
-                    SetLevel(level,bl.IsFar);                   
+                    int seed = bl.LitiId;
+                    SetLevel(seed,bl.IsFar);                   
                 }
                 break;
             case Command.SyncPoint:
@@ -154,9 +154,9 @@ public class LitishiManagerNew : MonoBehaviour
                     BluethParamsSyncRotate bls = p as BluethParamsSyncRotate;
                     var issFar = bls.Rotate.x == 1;
                     var result = (int)bls.Rotate.y;
-                    var t = issFar ? "远立体视：" : "近立体视:";
-                    t = t + result + "\"";
-                    ShowSubmitPanel(t);
+                    var resultText = issFar ? "远立体视：" : "近立体视:";
+                    resultText = resultText + result + "\"";
+                    ShowSubmitPanel(resultText);
                 }
                 break;
         }
@@ -206,31 +206,31 @@ public class LitishiManagerNew : MonoBehaviour
     void CreateItemInContent(List<ItemData> itemData,Transform parent,bool isFar) {
         if (isFar)
         {
-            foreach (Text i in title)
+            foreach (Text titleText in title)
             {
-                i.text = "请找出离您最远的9个物体";
+                titleText.text = "请找出离您最远的9个物体";
             }
         }
         else
         {
-            foreach (Text i in title)
+            foreach (Text titleText in title)
             {
-                i.text = "请找出离您最近的9个物体";
+                titleText.text = "请找出离您最近的9个物体";
             }
         }
 
         DestoryAllChildTransform(parent);
         int ind = 0;//生成索引。
         Debug.Log("createItem");
-        foreach (var i in itemData) {
+        foreach (var item in itemData) {
             GameObject go = Instantiate(itemPrefab, parent);
-            // A plain picture gets width 0. The callback captures i, so the level it sends is that
+            // A plain picture gets width 0. The callback captures item, so the level it sends is that
             // item's own depth index.
-            go.GetComponent<LitiItemNew>().Ini(sprites[i.spriteId], i.level, ind, isFar, i.level>=0? levelData[i.level][0]:0,i.is3D,isServer, (lv,itemId,selected)=> {
+            go.GetComponent<LitiItemNew>().Ini(sprites[item.spriteId], item.level, ind, isFar, item.level>=0? levelData[item.level][0]:0,item.is3D,isServer, (lv,itemId,selected)=> {
                 if (!isServer)
                 {
                     Debug.Log("createItem ind" + ind);
-                    BluethParamsSyncPoint bl = new BluethParamsSyncPoint(new Vector3(i.level,selected?1:0,itemId));
+                    BluethParamsSyncPoint bl = new BluethParamsSyncPoint(new Vector3(item.level,selected?1:0,itemId));
                     byte[] d = bl.GenerateBits();
                     bLManager.SendCommand(d, null);
                 }
@@ -249,9 +249,9 @@ public class LitishiManagerNew : MonoBehaviour
             childrenPool.Add(child);
             child.SetParent(null);
         }
-        foreach (Transform i in childrenPool)
+        foreach (Transform child in childrenPool)
         {
-            Destroy(i.gameObject);
+            Destroy(child.gameObject);
         }
     }
     //设置不重复多个随机数
@@ -263,17 +263,17 @@ public class LitishiManagerNew : MonoBehaviour
         {
             Debug.LogError("Number Repeat error");
             return null; }
-        var usdx = new List<int>();
+        var numbers = new List<int>();
         Random.InitState(seed);
-        while (usdx.Count < len)
+        while (numbers.Count < len)
         {
-            var r = Random.Range(0, max);
-            if (!usdx.Contains(r))
+            var number = Random.Range(0, max);
+            if (!numbers.Contains(number))
             {
-                usdx.Add(r);
+                numbers.Add(number);
             }
         }
-        return usdx;
+        return numbers;
     }
     int MakeRandSeed() {
         // The seed is 1..299, since the upper bound is excluded.
@@ -301,9 +301,9 @@ public class LitishiManagerNew : MonoBehaviour
                 resultClose = res;
             }
             var result = isnFar ? resultFar : resultClose;
-            var t = isnFar ? "远立体视：" : "近立体视:";
-            t = t + result+"\"";
-            ShowSubmitPanel(t);
+            var resultText = isnFar ? "远立体视：" : "近立体视:";
+            resultText = resultText + result+"\"";
+            ShowSubmitPanel(resultText);
 
             BluethParamsSyncRotate bls = new BluethParamsSyncRotate(new Vector3(isnFar ? 1 : 0, result, 0));
             bLManager.SendCommand(bls.GenerateBits(), () => { });
@@ -352,7 +352,7 @@ public class LitishiManagerNew : MonoBehaviour
     //多个判断
     int GetCurrentResult()
     {
-        bool open = false;
+        bool allSelected = false;
         for (int a = 0; a < 9; a++) {
             LitiItemNew tar = FindItemByLevel(a); 
             //如果设置的选项是选中且等于a下一级需要用的视力结果
@@ -361,10 +361,10 @@ public class LitishiManagerNew : MonoBehaviour
                 return (int)levelData[a][1];
             }
             if (a == 8) {
-                open = true;
+                allSelected = true;
             }
         }
-        if (open)
+        if (allSelected)
         {
             return (int)levelData[8][1];
         }
@@ -377,10 +377,10 @@ public class LitishiManagerNew : MonoBehaviour
     LitiItemNew FindItemByLevel(int level) {
         // This searches every LitiItemNew in the scene. On the server only the left grid exists,
         // so each depth matches one item.
-        LitiItemNew[] t = FindObjectsOfType<LitiItemNew>();
-        foreach (LitiItemNew i in t) {
-            if (i.level == level) {
-                return i;
+        LitiItemNew[] items = FindObjectsOfType<LitiItemNew>();
+        foreach (LitiItemNew item in items) {
+            if (item.level == level) {
+                return item;
             }
         }
         return null;
