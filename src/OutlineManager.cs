@@ -199,20 +199,20 @@ public class OutlineManager : MonoBehaviour
     /// <summary>
     /// 添加临时物体
     /// </summary>
-    /// <param name="childObj">图片</param>
+    /// <param name="sprite">图片</param>
     /// <param name="parentObj">父物体</param>
-    public void AddTempObj(Sprite childObj, Transform parentObj)
+    public void AddTempObj(Sprite sprite, Transform parentObj)
     {
         if (parentObj.gameObject.GetComponent<Image>() == null)
         {
             var image = parentObj.gameObject.AddComponent<Image>();
-            image.sprite = childObj;
+            image.sprite = sprite;
             image.SetNativeSize();
         }
         else
         {
             var image = parentObj.gameObject.GetComponent<Image>();
-            image.sprite = childObj;
+            image.sprite = sprite;
             image.SetNativeSize();
         }
 
