@@ -139,8 +139,7 @@ public class LiTiManager : UnitySingleton<LiTiManager>, IReportSaveData
             return;
         }
 
-        LiTiScore liTiScore = dicLiTiScores[scoreType];
-        liTiScore.SetScoreText(score);
+        dicLiTiScores[scoreType].SetScoreText(score);
 
         if (show)
         {

@@ -280,9 +280,8 @@ public class LitishiManager : MonoBehaviour
                 //通知服务器我选择中的箭头方向。
                 //每个关卡四个箭头，四个箭头中随机含有一个目标。
                 BluethParamsSyncPoint p = new BluethParamsSyncPoint(new Vector3(leve, selected, 0));
-                byte[] d = p.GenerateBits();
 
-                bLManager.SendCommand(d, null);
+                bLManager.SendCommand(p.GenerateBits(), null);
             });
         }
         //右眼
@@ -313,10 +312,9 @@ public class LitishiManager : MonoBehaviour
     public void BackToMainScene()
     {
         BluethParamsOpenScene bs = new BluethParamsOpenScene(0);
-        byte[] d = bs.GenerateBits();
         // The scene loads only from the send callback, so the peer is told to leave before this
         // device does.
-        bLManager.SendCommand(d, () => { SceneManager.LoadScene("Splash", LoadSceneMode.Single); });
+        bLManager.SendCommand(bs.GenerateBits(), () => { SceneManager.LoadScene("Splash", LoadSceneMode.Single); });
     }
     public void Submit() {
     }

@@ -90,7 +90,6 @@ public class LitishiManagerNew : MonoBehaviour
                 if (!isServer)
                 {
                     BluethParamsLiTiImage bl = p as BluethParamsLiTiImage;
-                    int sd = bl.Level;
                     int seed = bl.LitiId;
                     SetLevel(seed,bl.IsFar);                   
                 }
@@ -231,8 +230,7 @@ public class LitishiManagerNew : MonoBehaviour
                 {
                     Debug.Log("createItem ind" + ind);
                     BluethParamsSyncPoint bl = new BluethParamsSyncPoint(new Vector3(item.level,selected?1:0,itemId));
-                    byte[] d = bl.GenerateBits();
-                    bLManager.SendCommand(d, null);
+                    bLManager.SendCommand(bl.GenerateBits(), null);
                 }
             });
             ind++;
@@ -282,8 +280,7 @@ public class LitishiManagerNew : MonoBehaviour
     public void BackToMainScene()
     {
         BluethParamsOpenScene bs = new BluethParamsOpenScene(0);
-        byte[] d = bs.GenerateBits();
-        bLManager.SendCommand(d, () => { SceneManager.LoadScene("Splash", LoadSceneMode.Single); });
+        bLManager.SendCommand(bs.GenerateBits(), () => { SceneManager.LoadScene("Splash", LoadSceneMode.Single); });
     }
     public void OnSubmitClick()
     {
@@ -310,8 +307,7 @@ public class LitishiManagerNew : MonoBehaviour
         }
         else {
             BluethParamsNext bs = new BluethParamsNext();
-            byte[] d = bs.GenerateBits();
-            bLManager.SendCommand(d, () => { });
+            bLManager.SendCommand(bs.GenerateBits(), () => { });
         }
     }
     public void OnOKBtnClick() {

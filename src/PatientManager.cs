@@ -86,8 +86,7 @@ public class PatientManager : UnitySingleton<PatientManager>
     public static int TotalPatient(Doctor doctor)
     {
         var db = DatabaseFactory.GetDB();
-        var totalPatient = db.Cast<Patient>().Where(p => p.OwnerDoctor.Name==doctor.Name).Count();
-        return totalPatient;
+        return db.Cast<Patient>().Where(p => p.OwnerDoctor.Name==doctor.Name).Count();
     }
 
     /// <summary>
@@ -199,8 +198,7 @@ public class PatientManager : UnitySingleton<PatientManager>
 
         // Trimming here means stored values and the duplicate-name check never include surrounding
         // spaces.
-        var value = inputField.text.Trim();
-        return value;
+        return inputField.text.Trim();
     }
 
     public void TrySetInputFieldValue(InputField inputField,string value)
