@@ -116,8 +116,8 @@ public class PatientTableCreator : MonoBehaviour
             return;
         }
         // Shows "1/1" rather than "1/0" when there are no pages.
-        var string_MaxPage = maxPageCount == 0 ? 1 : maxPageCount;
-        PagePromptText.text = string.Format("{0}/{1}", currentPage + 1, string_MaxPage);
+        var shownMaxPage = maxPageCount == 0 ? 1 : maxPageCount;
+        PagePromptText.text = string.Format("{0}/{1}", currentPage + 1, shownMaxPage);
     }
 
     /// <summary>

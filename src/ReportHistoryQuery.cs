@@ -55,14 +55,14 @@ public class ReportHistoryQuery : MonoBehaviour
             return;
 	}
         Siaqodb db = DatabaseFactory.GetDB();
-        var es = UnitySingleton<ReportManager>.Instance.GetCurrentPatientReportHistory(skip, PrePageCount);
-	if(es == null)
+        var histories = UnitySingleton<ReportManager>.Instance.GetCurrentPatientReportHistory(skip, PrePageCount);
+	if(histories == null)
 	{
 	    return;
 	}
-	foreach (var y in es)
+	foreach (var history in histories)
 	{
-            CreateReportHistory(y);
+            CreateReportHistory(history);
 	}
     }
 
@@ -91,12 +91,12 @@ public class ReportHistoryQuery : MonoBehaviour
     
     public void CreateReportHistory(ReportHistory history)
     {
-        Transform Itemtmp = PoolManagerHelper.Instance.Spawn(ItemPath, Content);
-	if(Itemtmp == null)
+        Transform itemTransform = PoolManagerHelper.Instance.Spawn(ItemPath, Content);
+	if(itemTransform == null)
 	{
 	    return;
 	}
-        ReportHistoryItem item = Itemtmp.GetComponent<ReportHistoryItem>();
+        ReportHistoryItem item = itemTransform.GetComponent<ReportHistoryItem>();
 	if(item == null)
 	{
 	    return;
