@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sqo;
 using HealthEntities;
 using UnityEngine.UI;
 
@@ -54,7 +53,6 @@ public class ReportHistoryQuery : MonoBehaviour
             Debug.Log("ReportHistoryQuery CreateTable Failed: skip count greater total.");
             return;
 	}
-        Siaqodb db = DatabaseFactory.GetDB();
         var histories = UnitySingleton<ReportManager>.Instance.GetCurrentPatientReportHistory(skip, PrePageCount);
 	if(histories == null)
 	{

@@ -170,10 +170,9 @@ public class ReportManager : UnitySingleton<ReportManager> {
         if (CurrentPatient == null)
             return 0;
         var siaqodb = DatabaseFactory.GetDB();
-        var count=siaqodb.Cast<ReportHistory>()
+        return siaqodb.Cast<ReportHistory>()
             .Where<ReportHistory>(r => r.OwnerPatient == CurrentPatient)
             .Count();
-        return count;
     }
     /// <summary>
     /// Returns null when no patient is selected; skip 20 with prePageCount 10 yields the third
@@ -184,11 +183,10 @@ public class ReportManager : UnitySingleton<ReportManager> {
         if (CurrentPatient == null)
             return null;
         var siaqodb = DatabaseFactory.GetDB();
-        var query　= siaqodb.Cast<ReportHistory>()
+        return siaqodb.Cast<ReportHistory>()
             .Where<ReportHistory>(r => r.OwnerPatient == CurrentPatient)
             .Skip(skip)
             .Take(prePageCount);
-        return query;
     }
     /// <summary>
     /// 获取病人最后更新日期

@@ -88,8 +88,7 @@ public class ReportSeJueResult : UnitySingleton<ReportSeJueResult>, ReportGameRe
             // A null result leaves the previous text in place, though the panel above is hidden.
             if (result != null)
             {
-                var s = result.AnswerDescribe;
-                ResultText.text = s;
+                ResultText.text = result.AnswerDescribe;
             }
         }
     }
