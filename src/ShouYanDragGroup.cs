@@ -38,14 +38,14 @@ public class ShouYanDragGroup : MonoBehaviour
         bool passAll = false;
 
         // A drop counts as right when the moved piece fits next to any other piece.
-        foreach (ShouYanDragController temp in controllers)
+        foreach (ShouYanDragController other in controllers)
         {
-            if (temp == controller)
+            if (other == controller)
             {
                 continue;
             }
 
-            if (Check(controller, temp))
+            if (Check(controller, other))
             {
                 passAll = true;
                 break;
@@ -181,32 +181,32 @@ public class ShouYanDragGroup : MonoBehaviour
         {
             // Centers must be about half the two scaled widths apart, so the edges touch; widths
             // 100 and 100 at scale 1 give 100, and with tolerance 3 a gap of 97 to 103 passes.
-            float temp = Mathf.Abs(srcRectTransform.localPosition.x - dstRectTransform.localPosition.x);
+            float distance = Mathf.Abs(srcRectTransform.localPosition.x - dstRectTransform.localPosition.x);
             float width = (srcRectTransform.sizeDelta.x * srcRectTransform.localScale.x + dstRectTransform.sizeDelta.x * dstRectTransform.localScale.x) / 2f;
             float leftMistake = width - HorizontalMistake;
             float rightMistake = width + HorizontalMistake;
 
-            if (leftMistake <= temp && temp <= rightMistake)
+            if (leftMistake <= distance && distance <= rightMistake)
             {
                 passVertical = true;
             }
 
-            Debug.Log(string.Format("ShouYanDragGroup CheckVertical Horizontal:{0} / {1} / {2} / {3}", leftMistake, rightMistake, temp, passVertical));
+            Debug.Log(string.Format("ShouYanDragGroup CheckVertical Horizontal:{0} / {1} / {2} / {3}", leftMistake, rightMistake, distance, passVertical));
         }
         else if (direction == Direction.Vertical)
         {
             // Same edge-touching test along y with VerticalMistake.
-            float temp = Mathf.Abs(srcRectTransform.localPosition.y - dstRectTransform.localPosition.y);
+            float distance = Mathf.Abs(srcRectTransform.localPosition.y - dstRectTransform.localPosition.y);
             float height = (srcRectTransform.sizeDelta.y * srcRectTransform.localScale.y + dstRectTransform.sizeDelta.y * dstRectTransform.localScale.y) / 2f;
             float leftMistake = height - VerticalMistake;
             float rightMistake = height + VerticalMistake;
 
-            if (leftMistake <= temp && temp <= rightMistake)
+            if (leftMistake <= distance && distance <= rightMistake)
             {
                 passVertical = true;
             }
 
-            Debug.Log(string.Format("ShouYanDragGroup CheckVertical Vertical:{0} / {1} / {2} / {3}", leftMistake, rightMistake, temp, passVertical));
+            Debug.Log(string.Format("ShouYanDragGroup CheckVertical Vertical:{0} / {1} / {2} / {3}", leftMistake, rightMistake, distance, passVertical));
         }
 
         return passVertical;

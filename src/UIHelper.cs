@@ -60,9 +60,9 @@ public class UIHelper : UnitySingleton<UIHelper>
         }
 
         //遍历，挨个判定坐标有没重叠的
-        foreach (var temp in results)
+        foreach (var result in results)
         {
-            string findUiName = temp.gameObject.name;
+            string findUiName = result.gameObject.name;
             if (findUiName == uiName)
             {
                 return true;
