@@ -79,10 +79,10 @@ public class WallDragManager : UnitySingleton<WallDragManager>, IReportSaveData
         }
         Controller.ChangeGameState(string.Format("Guan/{0}", level));
 
-        var p = GetLevel(level);
-        if (p != null)
+        var wallLevel = GetLevel(level);
+        if (wallLevel != null)
         {
-            tweener = transform.DOLocalMove(p.LevelPosition, MoveDuration, false);
+            tweener = transform.DOLocalMove(wallLevel.LevelPosition, MoveDuration, false);
             tweener.SetEase(MoveEase);
         }
     }

@@ -102,7 +102,7 @@ public class WordQuestion
             return '\0';
         }
 
-        var rd = Random.Range(0, randomLeters.Count);
-        return randomLeters.ElementAt(rd).Letter;
+        var index = Random.Range(0, randomLeters.Count);
+        return randomLeters.ElementAt(index).Letter;
     }
 }

@@ -42,9 +42,9 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
 	private bool isListening;
 
 	/// <summary>
-	/// Depth step per image id; with pre 24, id 3 puts the targets at z 72.
+	/// Depth step per image id; with depthStep 24, id 3 puts the targets at z 72.
 	/// </summary>
-	int pre = 24;
+	int depthStep = 24;
 	public int temp = 50;
 	// Use this for initialization
 	void Start()
@@ -75,8 +75,8 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
 			case Command.ChangeImage:
 				// The as cast gives null if the message is not a BluethParamsChangeImage, and
 				// reading ImageId would then throw.
-				BluethParamsChangeImage b = (object)p as BluethParamsChangeImage;
-				float depth = b.ImageId * pre;
+				BluethParamsChangeImage changeImage = (object)p as BluethParamsChangeImage;
+				float depth = changeImage.ImageId * depthStep;
 				targetPartenr.localPosition = new Vector3(0, 0, depth);
 				break;
 			default:
@@ -91,13 +91,13 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
 		if (Input.GetKeyDown(KeyCode.A))
 		{
 			temp++;
-			float depth = temp * pre;
+			float depth = temp * depthStep;
 			targetPartenr.localPosition = new Vector3(0, 0, depth);
 		}
 		if (Input.GetKeyDown(KeyCode.D))
 		{
 			temp--;
-			float depth = temp * pre;
+			float depth = temp * depthStep;
 			targetPartenr.localPosition = new Vector3(0, 0, depth);
 		}
 
