@@ -85,12 +85,12 @@ public class TimerManager : UnitySingleton<TimerManager>
         sr.Close();
 
         JsonData jsonData = JsonMapper.ToObject<JsonData>(text);
-        JsonData jsonTVs = jsonData["CountTimes"];
-        int countPoints = jsonTVs.Count;
-        for (int i = 0; i < countPoints; i++)
+        JsonData jsonCountTimes = jsonData["CountTimes"];
+        int count = jsonCountTimes.Count;
+        for (int i = 0; i < count; i++)
         {
-            JsonData jsonPoint = jsonTVs[i];
-            TimerCountTime countTime = new TimerCountTime(jsonPoint);
+            JsonData jsonCountTime = jsonCountTimes[i];
+            TimerCountTime countTime = new TimerCountTime(jsonCountTime);
             countTimes.Add(countTime);
         }
     }

@@ -34,17 +34,17 @@ public class WallDragGroup : MonoBehaviour
         }
 
         System.Random rd = new System.Random();
-        List<Vector3> sourceList = new List<Vector3>();
+        List<Vector3> shuffledPositions = new List<Vector3>();
 
         foreach (var position in childPositions)
         {
-            sourceList.Insert(rd.Next(sourceList.Count + 1), position);
+            shuffledPositions.Insert(rd.Next(shuffledPositions.Count + 1), position);
         }
 
         for (int i = 0; i < controllers.Length; i++)
         {
             var controller = controllers[i];
-            controller.transform.localPosition = sourceList.ElementAt(i);
+            controller.transform.localPosition = shuffledPositions.ElementAt(i);
 
             controller.BackOriginPos();
         }
