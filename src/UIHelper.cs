@@ -44,7 +44,7 @@ public class UIHelper : UnitySingleton<UIHelper>
     {
         //1、当前坐标转换成UI坐标
         Vector2 localPos;
-        if (RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)canvasRect, Input.mousePosition, null, out localPos))
+        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasRect, Input.mousePosition, null, out localPos))
         {
         }
         //2、判定UI坐标是否和当前界面有重叠的

@@ -75,7 +75,7 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
 			case Command.ChangeImage:
 				// The as cast gives null if the message is not a BluethParamsChangeImage, and
 				// reading ImageId would then throw.
-				BluethParamsChangeImage changeImage = (object)p as BluethParamsChangeImage;
+				BluethParamsChangeImage changeImage = p as BluethParamsChangeImage;
 				float depth = changeImage.ImageId * depthStep;
 				targetPartenr.localPosition = new Vector3(0, 0, depth);
 				break;
