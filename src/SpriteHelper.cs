@@ -42,8 +42,7 @@ public class SpriteHelper : MonoBehaviour
         {
             return;
         }
-        SpriteHelper spriteHelper = spriteHelpers[spriteHelperName];
-        next.Invoke(spriteHelper);
+        next.Invoke(spriteHelpers[spriteHelperName]);
     }
     public Sprite GetFristSprite()
     {

@@ -89,9 +89,7 @@ public class TimerManager : UnitySingleton<TimerManager>
         int count = jsonCountTimes.Count;
         for (int i = 0; i < count; i++)
         {
-            JsonData jsonCountTime = jsonCountTimes[i];
-            TimerCountTime countTime = new TimerCountTime(jsonCountTime);
-            countTimes.Add(countTime);
+            countTimes.Add(new TimerCountTime(jsonCountTimes[i]));
         }
     }
 
@@ -102,8 +100,6 @@ public class TimerManager : UnitySingleton<TimerManager>
             return;
         }
 
-        var item = countTimes.ElementAt(currentLevel - 1);
-        int countTime = item.CountTime;
-        CheckStart(countTime);
+        CheckStart(countTimes.ElementAt(currentLevel - 1).CountTime);
     }
 }

@@ -62,8 +62,7 @@ public class UIHelper : UnitySingleton<UIHelper>
         //遍历，挨个判定坐标有没重叠的
         foreach (var result in results)
         {
-            string findUiName = result.gameObject.name;
-            if (findUiName == uiName)
+            if (result.gameObject.name == uiName)
             {
                 return true;
             }

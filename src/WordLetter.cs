@@ -17,8 +17,7 @@ public class WordLetter
 
     public string FormatText()
     {
-        var text = string.Format("<color=#{0}>{1}</color>", IsUse? UnitySingleton<WordManager>.Instance.LetterUseColor : UnitySingleton<WordManager>.Instance.LetterUnusedColor, Letter);
-        return text;
+        return string.Format("<color=#{0}>{1}</color>", IsUse? UnitySingleton<WordManager>.Instance.LetterUseColor : UnitySingleton<WordManager>.Instance.LetterUnusedColor, Letter);
     }
 
     public LetterUseMode CanUse(char letter)

@@ -32,8 +32,7 @@ public class YanWeiDragController : MonoBehaviour
 	/// </summary>
 	public virtual void AddTargetPosition(Vector3 position)
 	{		
-		bool overUI = OverUI(position);
-		if (overUI)
+		if (OverUI(position))
 		{
 			Debug.LogWarning("YanWeiDragController AddTargetPosition: Pass, Over UI.");
 			return;
@@ -48,8 +47,7 @@ public class YanWeiDragController : MonoBehaviour
 	/// </summary>
 	public bool OverUI(Vector3 position)
 	{
-		var result = UIHelper.IsPointerOverUIObject(position, "CannotSee") || UIHelper.IsPointerOverUIObject(position, "BackMainMenu") || UIHelper.IsPointerOverUIObject(position, "BackMainBtn");
-		return result;
+		return UIHelper.IsPointerOverUIObject(position, "CannotSee") || UIHelper.IsPointerOverUIObject(position, "BackMainMenu") || UIHelper.IsPointerOverUIObject(position, "BackMainBtn");
 	}
 }
 

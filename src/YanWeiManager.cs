@@ -172,8 +172,7 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
 		targetPos.Add(local);
 
 		// Send Point
-		BluethParamsSyncPoint data = new BluethParamsSyncPoint(local);
-		byte[] buffer = data.GenerateBits();
+		byte[] buffer = new BluethParamsSyncPoint(local).GenerateBits();
 		if(bLManager!=null)
 		{
 			bLManager.SendCommand(buffer);
@@ -391,7 +390,6 @@ public class YanWeiManager : UnitySingleton<YanWeiManager>, IReportSaveData
             return false;
         }
 
-        var targetPos = YanWeiPositions[controller.ControllerName];
-        return targetPos.CanMove;
+        return YanWeiPositions[controller.ControllerName].CanMove;
     }
 }
