@@ -93,7 +93,7 @@ public class AddUser : MonoBehaviour
 
     public void SaveUser()
     {
-        if (HasEmptyField())
+        if (HasBlankField())
         {
             dialog.CreateDialog(Tools.Log.notFillUserInfo).Show();
             return;
@@ -244,22 +244,22 @@ public class AddUser : MonoBehaviour
     }
     #endregion
 
-    public bool HasEmptyField()
+    public bool HasBlankField()
     {
         bool empty = false;
-        if (Tools.Rule.IsNaN(nameInput.text.ToString()))
+        if (Tools.Rule.IsBlank(nameInput.text.ToString()))
         {
             empty = true;
         }
-        if (Tools.Rule.IsNaN(phoneInput.text.ToString()))
+        if (Tools.Rule.IsBlank(phoneInput.text.ToString()))
         {
             empty = true;
         }
-        if (Tools.Rule.IsNaN(sexInput.text.ToString()))
+        if (Tools.Rule.IsBlank(sexInput.text.ToString()))
         {
             empty = true;
         }
-        if (Tools.Rule.IsNaN(birthday.text.ToString()))
+        if (Tools.Rule.IsBlank(birthday.text.ToString()))
         {
             empty = true;
         }

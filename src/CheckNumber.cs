@@ -86,7 +86,7 @@ public class CheckNumber : MonoBehaviour
     {
         // Both dates must pass the check before their order is compared; either failure only shows
         // a dialog and sends nothing.
-        if (!Tools.Rule.IsNaN(startTxt.text.ToString()) && !Tools.Rule.IsNaN(endTxt.text.ToString()))
+        if (!Tools.Rule.IsBlank(startTxt.text.ToString()) && !Tools.Rule.IsBlank(endTxt.text.ToString()))
         {
             if (Tools.DateCompare(startTxt.text.ToString(), endTxt.text.ToString()))
             {
@@ -99,7 +99,7 @@ public class CheckNumber : MonoBehaviour
         }
         else
         {
-            dialog.CreateDialog(Tools.Log.DateIsNaN).Show();
+            dialog.CreateDialog(Tools.Log.DateIsBlank).Show();
         }
 
     }

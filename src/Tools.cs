@@ -28,7 +28,7 @@ public static class Tools
         public const string PassDifferent = "两次输入的新密码不一致";
         public const string OldPassFailed = "原密码错误";
         public const string EndDateFailed = "结束日期不能早于开始日期";
-        public const string DateIsNaN = "请选择开始日期和结束日期";
+        public const string DateIsBlank = "请选择开始日期和结束日期";
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ public static class Tools
         /// <summary>
         /// 没有填写（null、空或只有空白）时为 true
         /// </summary>
-        public static bool IsNaN(string str)
+        public static bool IsBlank(string str)
         {
             return string.IsNullOrWhiteSpace(str);
         }

@@ -37,13 +37,13 @@ public class TrackManager : UnitySingleton<TrackManager>, IGameCallback
             return;
         }
 
-        Transform itemTransform = trackItem.transform;
-        if ((MaxZ > 0 && itemTransform.localPosition.z > MaxZ)
-         || (MaxZ < 0 && itemTransform.localPosition.z < MaxZ))
+        Transform t = trackItem.transform;
+        if ((MaxZ > 0 && t.localPosition.z > MaxZ)
+         || (MaxZ < 0 && t.localPosition.z < MaxZ))
         {
-            itemTransform.localPosition = new Vector3(
-                itemTransform.localPosition.x,
-                itemTransform.localPosition.y,
+            t.localPosition = new Vector3(
+                t.localPosition.x,
+                t.localPosition.y,
                 lastTrackItem.transform.localPosition.z - lastTrackItem.ItemHalfLength
                  );
 
@@ -51,7 +51,7 @@ public class TrackManager : UnitySingleton<TrackManager>, IGameCallback
         }
 
         var distance = Time.deltaTime * MoveSpeed;
-        itemTransform.Translate(0, 0, distance);
+        t.Translate(0, 0, distance);
     }
 
     public MonoBehaviour GetBehaviour()

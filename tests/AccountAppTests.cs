@@ -372,7 +372,7 @@ public class AccountAppTests : EngineTest
         Click("Administrator/Number");
         PickDay("CheckNumber/EndBtn", 1);
         Click("CheckNumber/Search");
-        Assert.Equal(Tools.Log.DateIsNaN, DialogMessage());
+        Assert.Equal(Tools.Log.DateIsBlank, DialogMessage());
         Click("Dialog/Window/Yes");
 
         PickDay("CheckNumber/StartBtn", 2);
