@@ -157,7 +157,7 @@ public class BLManager : MonoBehaviour
                 //重启APP跳转必须先关闭APP，否则会无响应。
                 long curTimeTicks = System.DateTime.Now.Ticks;
                 DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                long curTimeMillis = (curTimeTicks - startTime.Ticks) / 10000;//通过当前时间和开始时间相减，得到毫秒值。
+                long curTimeMillis = (curTimeTicks - startTime.Ticks) / TimeSpan.TicksPerMillisecond;//通过当前时间和开始时间相减，得到毫秒值。
                 long triggerTime = curTimeMillis + 1000;
                 AndroidJavaClass alarmManager;
                 using (AndroidJavaClass jc = new AndroidJavaClass("android.app.AlarmManager"))
